@@ -1,0 +1,36 @@
+using ZaldeLia.Core.DTOs.Rastreio;
+using ZaldeLia.Entidades.Rastreio;
+
+namespace ZaldeLia.Core.Helpers.Rastreio
+{
+    public interface IRastreioHelper
+    {
+        /// <summary>
+        /// Each geocoding provider returns null when it yields no result, leaving callers free to
+        /// try another provider.
+        /// </summary>
+        Task<AddressResultDTO?> GeocodeHereAsync(AddressRequestDTO req, CancellationToken ct);
+        Task<AddressResultDTO?> GeocodeGoogleAsync(AddressRequestDTO req, CancellationToken ct);
+        Task<AddressResultDTO?> GeocodeOrsAsync(AddressRequestDTO req, CancellationToken ct);
+        Task<DistanceResultDTO?> DistanceHereAsync(AddressResultDTO origin, AddressResultDTO destination, string mode, CancellationToken ct);
+        Task<DistanceResultDTO?> DistanceGoogleAsync(AddressResultDTO origin, AddressResultDTO destination, string mode, CancellationToken ct);
+        /// <summary>
+        /// Unlike the other distance methods this result is not nullable, so callers expect an
+        /// object back even when no route is found.
+        /// </summary>
+        Task<GoogleRouteResultDTO> DistanceGoogleRoutesAsync(AddressResultDTO origin, AddressResultDTO destination, string mode, CancellationToken ct);
+        Task<DistanceResultDTO?> DistanceOrsAsync(AddressResultDTO origin, AddressResultDTO destination, string mode, CancellationToken ct);
+
+        /// <summary>
+        /// Parameter name shows the postal code is passed as digits only.
+        /// </summary>
+        Task<CepLookupDTO?> LookupCepAsync(string cepDigits, CancellationToken ct);
+        /// <summary>
+        /// Reverse lookups take raw coordinates and return the same address shape as forward
+        /// geocoding.
+        /// </summary>
+        Task<AddressResultDTO?> ReverseGeocodeGoogleAsync(double lat, double lng, CancellationToken ct);
+        Task<AddressResultDTO?> ReverseGeocodeHereAsync(double lat, double lng, CancellationToken ct);
+        Task<AddressResultDTO?> ReverseGeocodeOrsAsync(double lat, double lng, CancellationToken ct);
+    }
+}

@@ -1,0 +1,5 @@
+namespace ZaldeLia.Dados;
+
+public class Class1
+{
+}

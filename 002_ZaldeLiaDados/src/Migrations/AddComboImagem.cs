@@ -1,0 +1,16 @@
+using ZaldeLia.Dados.Context;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+#nullable disable
+
+namespace ZaldeLia.Dados.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(ZaldeLiaDbContext))]
+    [Migration("20260102180447_AddComboImagem")]
+    public partial class AddComboImagem : Migration
+    {
+    }
+}

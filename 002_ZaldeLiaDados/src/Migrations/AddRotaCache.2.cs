@@ -1,0 +1,16 @@
+#pragma warning disable CA1814 // Prefer jagged arrays over multidimensional
+
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace ZaldeLia.Dados.Migrations
+{
+    /// <inheritdoc />
+    [DbContext(typeof(ZaldeLia.Dados.Context.ZaldeLiaDbContext))]
+    [Migration("20260213183335_AddRotaCache")]
+    public partial class AddRotaCache : Migration
+    {
+    }
+}

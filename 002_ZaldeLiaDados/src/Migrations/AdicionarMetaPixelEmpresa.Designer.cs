@@ -1,0 +1,19 @@
+using ZaldeLia.Dados.Context;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+#nullable disable
+
+namespace ZaldeLia.Dados.Migrations
+{
+    [DbContext(typeof(ZaldeLiaDbContext))]
+    [Migration("20260809124011_AdicionarMetaPixelEmpresa")]
+    public partial class AdicionarMetaPixelEmpresa : Migration
+    {
+        public AdicionarMetaPixelEmpresa()
+        {
+        }
+    }
+}

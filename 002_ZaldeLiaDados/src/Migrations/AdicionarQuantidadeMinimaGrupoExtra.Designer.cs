@@ -1,0 +1,17 @@
+using ZaldeLia.Dados.Context;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+#nullable disable
+
+namespace ZaldeLia.Dados.Migrations
+{
+    [DbContext(typeof(ZaldeLiaDbContext))]
+    [Migration("20260813014818_AdicionarQuantidadeMinimaGrupoExtra")]
+    public partial class AdicionarQuantidadeMinimaGrupoExtra : Migration
+    {
+
+    }
+}

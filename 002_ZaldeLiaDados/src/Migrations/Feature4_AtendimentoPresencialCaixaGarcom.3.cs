@@ -1,0 +1,12 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+#nullable disable
+
+namespace ZaldeLia.Dados.Migrations
+{
+    /// <inheritdoc />
+    public partial class Feature4_AtendimentoPresencialCaixaGarcom : Migration
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+namespace ZaldeLia.Dados.Migrations
+{
+    public partial class FixUsuarioIdentity : Migration
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZaldeLia.Negocio;
+/// <summary>
+/// Declares no members.
+/// </summary>
+public class Class1 {
+}

@@ -1,0 +1,22 @@
+using ZaldeLia.Entidades.Infra;
+using ZaldeLia.Core.ViewModels.VersaoProdVM;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace ZaldeLia.Negocio.Interface;
+
+public interface IVersaoProdNegocio
+{
+    Task<System.Collections.Generic.List<VersaoProd>> ListarAsync(string? pesquisar, string? canal, CancellationToken ct = default);
+    Task<VersaoProd?> ObterAsync(int id, CancellationToken ct = default);
+
+    Task<(bool ok, string msg)> SalvarAsync(VersaoProdEditVM vm, CancellationToken ct = default);
+    Task<(bool ok, string msg)> ExcluirAsync(int id, CancellationToken ct = default);
+
+    // Endpoint para o cliente
+    Task<(bool ok, VersaoProd? dados, string? erro)> ObterUltimaAtivaAsync(string nome, string canal, CancellationToken ct = default);
+
+    Task<VersaoProd?> ObterUltimaAsync(string nome, string canal, CancellationToken ct = default);
+
+    bool IsNewer(string versaoLocal, string versaoServidor);
+}
