@@ -33,5 +33,5 @@ fi
 
 export ZALDELIA_CONNECTION="${ZALDELIA_CONNECTION:-Host=127.0.0.1;Port=$PGPORT;Database=zaldelia_test;Username=zaldelia;Password=zaldelia}"
 
-dotnet build ZaldeLia.sln
+dotnet build ZaldeLia.sln -nologo -clp:ErrorsOnly
 dotnet test ZaldeLia.sln --no-build "$@"
