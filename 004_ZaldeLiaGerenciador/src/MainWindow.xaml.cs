@@ -1,8 +1,6 @@
 using ZaldeLia.Core.DTOs;
 using ZaldeLia.Core.DTOs.API;
-using ZaldeLia.Core.DTOs.API.Request;
 using ZaldeLia.Core.DTOs.API.Response;
-using ZaldeLia.Core.Network;
 using ZaldeLia.Core.Util;
 using ZaldeLia.Gerenciador.Models;
 using ZaldeLia.Core.Utils;
@@ -494,7 +492,7 @@ namespace ZaldeLia.Gerenciador
             if (!process.WaitForExit(10000))
             {
                 try { process.Kill(); } catch { }
-                throw new TimeoutException($"Timeout ao configurar a tarefa '{nome}'.");
+                throw new System.TimeoutException($"Timeout ao configurar a tarefa '{nome}'.");
             }
 
             var stdout = process.StandardOutput.ReadToEnd();
@@ -1137,9 +1135,133 @@ namespace ZaldeLia.Gerenciador
                 var file = @"C:\ZALDELIA\state\automation_health.json";
                 if (!File.Exists(file)) return null;
 
-                return System.Text.Json.JsonSerializer.Deserialize<AutomationHealthView>(File.ReadAllText(file), new() { PropertyNameCaseInsensitive = true });
+                return System.Text.Json.JsonSerializer.Deserialize<AutomationHealthView>(File.ReadAllText(file), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
             }
             catch { return null; }
+        }
+
+        /// <summary>
+        /// The Windows service's state comes first: not installed, stopped or pending says it all.
+        /// While it runs, the status is the one the 15 s loop last worked out from the health file.
+        /// </summary>
+        public AutomationResolvedState ObterEstadoResolvidoAutomation()
+        {
+            var health = ObterHealthAutomation();
+            AutomationServiceState servico;
+
+            try
+            {
+                using var service = new ServiceController(ServiceName);
+                servico = new AutomationServiceState { Instalado = true, Status = service.Status };
+            }
+            catch (InvalidOperationException)
+            {
+                return new AutomationResolvedState { Health = health };
+            }
+            catch (Exception ex)
+            {
+                RegistrarLogErro("Falha ao consultar o serviço Automation: " + ex.Message);
+                return new AutomationResolvedState
+                {
+                    Status = "Unknown",
+                    Titulo = "Serviço indisponível",
+                    Detalhe = "Não foi possível consultar o serviço ZaldeLia.Automation.",
+                    Acao = AutomationManualAction.Gerenciar,
+                    Health = health
+                };
+            }
+
+            if (servico.Status == ServiceControllerStatus.Stopped)
+                return new AutomationResolvedState
+                {
+                    Status = "ServiceStopped",
+                    Titulo = "Serviço parado",
+                    Detalhe = "O serviço ZaldeLia.Automation está parado.",
+                    Acao = AutomationManualAction.Iniciar,
+                    Health = health,
+                    Service = servico
+                };
+
+            if (servico.Iniciando || servico.Parando)
+                return new AutomationResolvedState
+                {
+                    Status = servico.Iniciando ? "StartPending" : "StopPending",
+                    Titulo = servico.Iniciando ? "Inicializando..." : "Parando...",
+                    Detalhe = servico.Iniciando ? "O serviço ZaldeLia.Automation está iniciando." : "O serviço ZaldeLia.Automation está parando.",
+                    TemProblema = false,
+                    Health = health,
+                    Service = servico
+                };
+
+            if (!servico.Rodando)
+                return new AutomationResolvedState
+                {
+                    Status = servico.Status.ToString(),
+                    Titulo = "Serviço " + servico.Status,
+                    Detalhe = "O serviço ZaldeLia.Automation não está em execução.",
+                    Acao = AutomationManualAction.Gerenciar,
+                    Health = health,
+                    Service = servico
+                };
+
+            // The loop may not have run since the service started.
+            var status = _ultimoStatusHealth == "ServiceStopped" ? "Recovering" : _ultimoStatusHealth;
+
+            if (status != "Healthy" && health?.StartupConcluido != true)
+                return new AutomationResolvedState
+                {
+                    Status = "Recovering",
+                    Titulo = "Inicializando...",
+                    Detalhe = "O ZaldeLia.Automation está em execução e concluindo a inicialização.",
+                    TemProblema = false,
+                    Health = health,
+                    Service = servico
+                };
+
+            return new AutomationResolvedState
+            {
+                Status = status,
+                Titulo = status switch
+                {
+                    "Healthy" => "Online",
+                    "Recovering" => "Recuperando",
+                    "InternetUnavailable" => "Sem internet",
+                    "DatabaseUnavailable" => "Banco indisponível",
+                    "ApiUnavailable" => "API indisponível",
+                    "AuthenticationError" => "Falha de autenticação",
+                    "TimeZoneUnavailable" => "Timezone indisponível",
+                    "OperationalStalled" => "Sem processamento",
+                    "AutomationStale" => "Sem resposta",
+                    _ => "Serviço com problema"
+                },
+                Detalhe = status == "Healthy"
+                    ? "Funcionando normalmente."
+                    : "O Automation continuará tentando recuperar o serviço automaticamente.",
+                TemProblema = status != "Healthy",
+                Acao = status == "Healthy" ? AutomationManualAction.Nenhuma : AutomationManualAction.Reiniciar,
+                Health = health,
+                Service = servico
+            };
+        }
+
+        /// <summary>
+        /// As the Automation last reported it in its health file; all null while there is none.
+        /// </summary>
+        public GerenciadorConnectivityState ObterDiagnosticoConectividade()
+        {
+            var health = ObterHealthAutomation();
+            if (health == null)
+                return new GerenciadorConnectivityState();
+
+            return new GerenciadorConnectivityState
+            {
+                InternetDisponivel = health.InternetDisponivel,
+                ApiDisponivel = health.ApiDisponivel,
+                UltimaInternetOkUtc = health.UltimaInternetOkUtc,
+                UltimaApiOkUtc = health.UltimaApiOkUtc,
+                TimeZoneId = string.IsNullOrWhiteSpace(health.TimeZoneId) ? null : health.TimeZoneId,
+                AtualizadoEmUtc = health.UltimoCicloUtc
+            };
         }
 
         private async Task CarregarEmpresaShellAsync()
@@ -2145,22 +2267,63 @@ namespace ZaldeLia.Gerenciador
             try
             {
                 var service = new ServiceController(ServiceName);
-
-                if (service.Status == ServiceControllerStatus.Running ||
-                    service.Status == ServiceControllerStatus.StartPending)
-                {
-                    service.Stop();
-                    service.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(15));
-                }
-
-                service.Start();
-                service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(15));
+                ReiniciarServico(service);
             }
             catch (Exception ex)
             {
                 RegistrarLogErro("Erro ao reiniciar serviço Automation: " + ex.Message);
             }
         }
+
+        private static void ReiniciarServico(ServiceController service)
+        {
+            if (service.Status == ServiceControllerStatus.Running ||
+                service.Status == ServiceControllerStatus.StartPending)
+            {
+                service.Stop();
+                service.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(15));
+            }
+
+            service.Start();
+            service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(15));
+        }
+
+        public Task<bool> IniciarAutomationManualAsync() =>
+            ExecutarAcaoServicoAsync("iniciar", service =>
+            {
+                service.Start();
+                service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(15));
+            });
+
+        public Task<bool> PararAutomationManualAsync() =>
+            ExecutarAcaoServicoAsync("parar", service =>
+            {
+                service.Stop();
+                service.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(15));
+            });
+
+        public Task<bool> ReiniciarAutomationManualAsync() =>
+            ExecutarAcaoServicoAsync("reiniciar", ReiniciarServico);
+
+        /// <summary>
+        /// Runs off the UI thread; true once the service reached the awaited state, false on any
+        /// error or timeout (logged).
+        /// </summary>
+        private Task<bool> ExecutarAcaoServicoAsync(string acao, Action<ServiceController> executar) =>
+            Task.Run(() =>
+            {
+                try
+                {
+                    using var service = new ServiceController(ServiceName);
+                    executar(service);
+                    return true;
+                }
+                catch (Exception ex)
+                {
+                    RegistrarLogErro($"Erro ao {acao} serviço Automation: " + ex.Message);
+                    return false;
+                }
+            });
 
         private sealed class UiState
         {

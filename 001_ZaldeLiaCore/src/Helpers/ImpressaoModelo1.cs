@@ -842,9 +842,9 @@ namespace ZaldeLia.Core.Helpers
                 var divisao = ObterNomeDivisao(it);
 
                 string left = $"{it?.quantidade} x {grupo}{tam} - {divisao}";
-                // The item total comes from valor_total when present; otherwise it is unit price ×
-                // quantity. Null values count as 0.
-                decimal lineTotal = it?.valor_total ?? ((it?.valor_unitario ?? 0m) * (it?.quantidade ?? 0));
+                // The item total comes from valor_total when set (non-zero); otherwise it is unit
+                // price × quantity. Null values count as 0.
+                decimal lineTotal = it?.valor_total is decimal vt && vt != 0m ? vt : ((it?.valor_unitario ?? 0m) * (it?.quantidade ?? 0));
                 string right = $"R$ {lineTotal:F2}";
 
                 foreach (var l in WrapEsqDireita(left, right, larguraCenter))

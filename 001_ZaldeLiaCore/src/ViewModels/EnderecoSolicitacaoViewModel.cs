@@ -46,7 +46,7 @@ namespace ZaldeLia.Core.ViewModels
         public string Observacao { get; set; }
 
         [Required]
-        public EnderecoSolicitacaoTipo Tipo { get; set; } = EnderecoSolicitacaoTipo.Entrega;
+        public EnderecoSolicitacaoTipo Tipo { get; set; } = EnderecoSolicitacaoTipo.Novo;
 
         /// <summary>
         /// Raw coordinate text from the form, parsed with InvariantCulture into LatitudeInv and

@@ -13,7 +13,7 @@ public class ModalComboViewModel
     /// </summary>
     public List<SelectListItem> TipoValorOptions { get; set; } = new()
     {
-        new SelectListItem("Preço fixo do combo", ((int)TipoValorCombo.PrecoFixoCombo).ToString()),
+        new SelectListItem("Preço fixo do combo", ((int)TipoValorCombo.PrecoFixo).ToString()),
         new SelectListItem("Dinâmico (soma dos itens)", ((int)TipoValorCombo.Dinamico).ToString())
     };
 }

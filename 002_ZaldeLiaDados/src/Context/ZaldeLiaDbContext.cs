@@ -21,7 +21,7 @@ public class ZaldeLiaDbContext : DbContext
     {
         if (!optionsBuilder.IsConfigured)
         {
-            optionsBuilder.UseNpgsql(_connectionString);
+            optionsBuilder.UseNpgsql(Environment.GetEnvironmentVariable("ZALDELIA_CONNECTION") ?? _connectionString);
         }
 
         base.OnConfiguring(optionsBuilder);

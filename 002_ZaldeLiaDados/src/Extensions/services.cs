@@ -1,7 +1,6 @@
 using ZaldeLia.Core;
 using ZaldeLia.Dados.Context;
-using ZaldeLia.Dados.Repository;
-using ZaldeLia.Dados.Repository.Repositories;
+using ZaldeLia.Dados.Repositorios;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace ZaldeLia.Dados.Extensions
@@ -13,7 +12,7 @@ namespace ZaldeLia.Dados.Extensions
             // One context instance is built here and shared by every scope for the app's lifetime.
             services.AddSingleton(new ZaldeLiaDbContext());
 
-            services.AddScoped<EmpresaRepository>();
+            services.AddScoped<EmpresaRepositorio>();
             
             return services;
         }

@@ -24,9 +24,9 @@ namespace ZaldeLia.Dados.Interfaces
             int idIgnorar = 0,
             CancellationToken ct = default);
         /// <summary>
-        /// Minimum and maximum limits, keyed by extra id, within one company.
+        /// Limit type and quantity limit, keyed by extra id, within one company.
         /// </summary>
-        Task<IReadOnlyDictionary<int, (int Minimo, int Maximo)>> ObterMetadadosLimiteAsync(
+        Task<IReadOnlyDictionary<int, (int Tipo, int Limite)>> ObterMetadadosLimiteAsync(
             int idEmpresa,
             IEnumerable<int> idsExtras,
             CancellationToken ct = default);

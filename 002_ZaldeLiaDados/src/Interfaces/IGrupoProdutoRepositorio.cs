@@ -42,11 +42,7 @@ namespace ZaldeLia.Dados.Interfaces
         /// false.
         /// </summary>
         Task<List<Grupo>> BuscarPorCodigosAsync(int idEmpresa, IEnumerable<string> codigos, bool incluirExcluidos = true);
-        /// <summary>
-        /// The tuple elements are unnamed, so callers must read the groups, the flag and the
-        /// message by position.
-        /// </summary>
-        Task<(List<Grupo>, bool, string)> BuscarGrupoPorIdEmpresaAsync(int idEmpresa);
+        Task<(List<Grupo> Grupos, bool Sucesso, string MensagemErro)> BuscarGrupoPorIdEmpresaAsync(int idEmpresa);
         Task<List<Produto>> BuscarProdutosComGrupoAsync(int idEmpresa);
     }
 

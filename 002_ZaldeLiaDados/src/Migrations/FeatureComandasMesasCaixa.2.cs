@@ -7,8 +7,6 @@ using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 namespace ZaldeLia.Dados.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(global::ZaldeLia.Dados.Context.ZaldeLiaDbContext))]
-    [Migration("20260811010338_FeatureComandasMesasCaixa")]
     public partial class FeatureComandasMesasCaixa : Migration
     {
         /// <inheritdoc />

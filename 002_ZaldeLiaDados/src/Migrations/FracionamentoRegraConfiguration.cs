@@ -6,7 +6,7 @@ namespace ZaldeLia.Dados.Migrations
 {
     [DbContext(typeof(ZaldeLiaDbContext))]
     [Migration("20250831160845_FracionamentoRegraConfiguration")]
-    public class FracionamentoRegraConfiguration : Migration
+    public partial class FracionamentoRegraConfiguration : Migration
     {
         /// <summary>
         /// Seeding inserts rows for idempresa 1, so empresa_contratante must already hold id 1 or

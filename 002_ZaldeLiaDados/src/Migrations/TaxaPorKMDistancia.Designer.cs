@@ -11,8 +11,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 
 namespace ZaldeLia.Dados.Migrations
 {
-    [DbContext(typeof(ZaldeLiaDbContext))]
-    [Migration("20250830183903_TaxaPorKMDistancia")]
     partial class TaxaPorKMDistancia
     {
         /// <inheritdoc />

@@ -9,7 +9,7 @@ namespace ZaldeLia.Dados.Migrations
 {
     [DbContext(typeof(ZaldeLiaDbContext))]
     [Migration("20250831142713_upsert_softdelete_indices")]
-    public class upsert_softdelete_indices : Migration
+    public partial class upsert_softdelete_indices : Migration
     {
         /// <summary>
         /// Each Sql call passes true to run outside a transaction, which CREATE INDEX CONCURRENTLY

@@ -290,7 +290,7 @@ namespace ZaldeLia.Dados.Repositorios
                     // Preço base diferenciado
                     var tipoPreco = itemGrupo?.TipoPrecoGrupo;
                     var precoFixoDecimal = itemGrupo?.PrecoFixoGrupo;
-                    var gratisNoCombo = tipoPreco == TipoPrecoCombo.Gratis;
+                    var gratisNoCombo = tipoPreco == TipoPrecoCombo.Gratuito;
 
                     var produtosCardapio = new List<ProdutoCardapioViewModel>();
                     foreach (var pt in produtosTamanho)
@@ -436,7 +436,7 @@ namespace ZaldeLia.Dados.Repositorios
 
                     var tipoPreco = itemGrupo?.TipoPrecoGrupo;
                     var precoFixo = itemGrupo?.PrecoFixoGrupo;
-                    var gratisNo = tipoPreco == TipoPrecoCombo.Gratis;
+                    var gratisNo = tipoPreco == TipoPrecoCombo.Gratuito;
 
                     IQueryable<Produto> queryProdutos = _context.Produtos
                         .AsNoTracking()
@@ -636,7 +636,7 @@ namespace ZaldeLia.Dados.Repositorios
 
                 if (regrasProd.Count > 0)
                 {
-                    if (tipoProd == TipoPromocao.PrecoFixo)
+                    if (tipoProd == TipoPromocao.ValorFixo)
                     {
                         // A fixed promotional price replaces the base price outright, including a
                         // combo fixed price. Null and zero values are skipped, and the first
@@ -675,7 +675,7 @@ namespace ZaldeLia.Dados.Repositorios
 
                 if (regrasGrupo.Count > 0)
                 {
-                    if (tipoGrupo == TipoPromocao.PrecoFixo)
+                    if (tipoGrupo == TipoPromocao.ValorFixo)
                     {
                         var precoFixo = regrasGrupo
                             .Select(r => r.ValorFixoDesconto)

@@ -208,7 +208,7 @@ namespace ZaldeLia.Dados.Repositorios
                 .AsNoTracking()
                 .Where(x =>
                     x.IdEmpresa == idEmpresa &&
-                    x.Tipo == TipoTaxa.Endereco &&
+                    x.Tipo == TipoRegraEntrega.PorEndereco &&
                     x.Cep == cep
                 )
                 .AsQueryable();

@@ -205,14 +205,14 @@ public sealed class MonitoramentoRepositorio : IMonitoramentoRepositorio
                 (l, mJoin) => new { l, mJoin })
             .SelectMany(
                 x => x.mJoin.DefaultIfEmpty(),
-                (x, m) => new { x.l, m, Empresa = m == null ? null : m.Empresa })
+                (x, m) => new { x.l, m, Empresa = m == null ? null : _db.EmpresaContratantes.FirstOrDefault(e => e.Id == m.EmpresaId) })
             .FirstOrDefaultAsync(ct);
 
         if (row is null)
             return (null, "", "");
 
-        // Installation label example: hostname "PC01" and user "ana" give "PC01 / ana".
-        var instalacao = row.m != null ? (row.m.Hostname + " / " + row.m.Usuario) : "";
+        // Installation label: the installation's hostname, e.g. "PC01".
+        var instalacao = row.m != null ? row.m.Hostname : "";
         var empresaNome = row.Empresa?.NomeFantasia ?? "";
         return (row.l, instalacao, empresaNome);
     }

@@ -1,4 +1,3 @@
-using ZaldeLia.Core.Interfaces.Repositorio;
 using ZaldeLia.Dados.Context;
 using ZaldeLia.Entidades.Rastreio;
 using Microsoft.EntityFrameworkCore;

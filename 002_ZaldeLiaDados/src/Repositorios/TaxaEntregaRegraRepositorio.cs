@@ -79,7 +79,7 @@ namespace ZaldeLia.Dados.Repositorios
                 .AsNoTracking()
                 .Where(t => t.IdEmpresa == idEmpresa
                             && t.Ativo
-                            && t.Tipo == TipoRegraEntrega.DistanciaKm
+                            && t.Tipo == TipoRegraEntrega.PorKm
                             && t.DistanciaMinKm != null
                             && t.DistanciaMaxKm != null)
                 .OrderBy(t => t.DistanciaMinKm)

@@ -756,9 +756,9 @@ namespace ZaldeLia.Gerenciador.Views
                     pdfPath: caminhoPdf,
                     printerName: printer,
                     documentName: documentName,
-                    paperWidthMm: larguraPapel,
-                    margemEsqMm: mEsq, margemDirMm: mDir,
-                    margemTopMm: mTop, margemBaiMm: mBai,
+                    larguraMm: larguraPapel,
+                    margemEsquerdaMm: mEsq, margemDireitaMm: mDir,
+                    margemTopoMm: mTop, margemBaixoMm: mBai,
                     renderDpi: renderDpi);
                 return;
             }
@@ -814,7 +814,7 @@ namespace ZaldeLia.Gerenciador.Views
                     impressora,
                     pedido?.nome_empresa,
                     pedido?.endereco_empresa,
-                    FontSizeKind.Medium,
+                    FontSizeKind.Media,
                     printWidth,
                     numeroVia,
                     documentName,
@@ -845,11 +845,11 @@ namespace ZaldeLia.Gerenciador.Views
                 // Imprime e apaga o PDF temporário no fim
                 ReceiptPdfSumatraPrinter.PrintReceiptAsPdfViaSumatraAndDelete(
                     lines: lines,
-                    options: options,
+                    opt: options,
                     printerName: impressora,
                     sumatraExePath: sumatraPath,
-                    workingDir: @$"C:\ZALDELIA\pedidos\temp",
-                    baseName: "teste",
+                    tempDir: @$"C:\ZALDELIA\pedidos\temp",
+                    filePrefix: "teste",
                     copies: 1
                 );
             }

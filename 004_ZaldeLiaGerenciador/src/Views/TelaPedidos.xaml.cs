@@ -233,7 +233,7 @@ namespace ZaldeLia.Gerenciador.Views
             {
                 var cancelar = CriarBotaoAcao("Cancelar", "DangerButton", "IconCancelarGeometry");
                 cancelar.Margin = new Thickness(6, 0, 0, 6);
-                cancelar.Click += async (_, _) => await CancelarAsync(pedido.Id);
+                cancelar.Click += async (_, _) => await CancelarAsync(pedido.Id, pedido.Numero);
                 acoes.Children.Add(cancelar);
             }
 
@@ -395,10 +395,10 @@ namespace ZaldeLia.Gerenciador.Views
                 "Pedidos", MessageBoxButton.OK, resultado.Success ? MessageBoxImage.Information : MessageBoxImage.Warning);
         }
 
-        private async Task CancelarAsync(int numero)
+        private async Task CancelarAsync(int numero, string numeroPedido)
         {
-            // D8 pads the number with zeros to eight digits, so 123 shows as 00000123.
-            if (MessageBox.Show($"Cancelar pedido #{numero:D8}?\n\nEsta ação altera o status do pedido.",
+            // The prompt shows the order number as the card does; the id goes to the API.
+            if (MessageBox.Show($"Cancelar pedido #{numeroPedido}?\n\nEsta ação altera o status do pedido.",
                 "Cancelar pedido", MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
                 return;
 

@@ -1,5 +1,4 @@
 using ZaldeLia.Gerenciador.Models;
-using ZaldeLia.Gerenciador.Services;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -254,6 +253,9 @@ public partial class TelaServico : UserControl
         {
             BtnReiniciarServico.Content = "Reiniciar serviço";
             BtnReiniciarServico.IsEnabled = true;
+            btnToggleService.IsEnabled = true;
+            btnInstallService.IsEnabled = true;
+            btnUninstallService.IsEnabled = true;
             AtualizarStatusServico();
         }
     }

@@ -1,3 +1,4 @@
+using ZaldeLia.Core.DTOs;
 using ZaldeLia.Core.ViewModels;
 using ZaldeLia.Entidades.Empresa;
 using ZaldeLia.Entidades.Produto;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using ZaldeLia.Core.DTOs.API.MonitoramentoDtos;
+using static ZaldeLia.Core.DTOs.API.MonitoramentoDtos;
 using ZaldeLia.Core.ViewModels.MonitoramentoVM;
 
 namespace ZaldeLia.Negocio.Interface

@@ -7,7 +7,7 @@ namespace ZaldeLia.Negocio.Interface
     /// <summary>
     /// Online checkout flow: cart normalization, totals, delivery fee and confirmation.
     /// </summary>
-    public interface IPedidoServiceNegocio
+    public partial interface IPedidoServiceNegocio
     {
         Task<(bool Sucesso, string Mensagem, ZaldeLia.Entidades.Pedido.Pedido Pedido)>
             RegistrarPedidoAsync(string slug, FinalizarPedidoViewModel viewModel);

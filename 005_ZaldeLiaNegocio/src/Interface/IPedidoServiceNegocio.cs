@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc;
-using ZaldeLia.Core.Helpers.Mesa;
 using ZaldeLia.Core.ViewModels;
 using ZaldeLia.Entidades.Empresa;
 
@@ -12,7 +11,7 @@ namespace ZaldeLia.Negocio.Interface
     /// Service contract for confirming an order from session state and for recalculating its
     /// summary before confirmation.
     /// </summary>
-    public interface IPedidoServiceNegocio
+    public partial interface IPedidoServiceNegocio
     {
         // Confirmar (POST Finalizar)
         Task<(bool Sucesso, string Mensagem, int IdPedido)> ConfirmarPedidoAsync(

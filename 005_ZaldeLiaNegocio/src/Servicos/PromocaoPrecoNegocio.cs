@@ -52,7 +52,7 @@ namespace ZaldeLia.Negocio.Servicos
 
                 if (regrasProduto.Count > 0)
                 {
-                    if (tipoProd == TipoPromocao.PrecoFixo)
+                    if (tipoProd == TipoPromocao.ValorFixo)
                     {
                         // Fixed price: among matching rules, the first with a positive value wins;
                         // order is whatever the query returns, since no OrderBy is applied.
@@ -111,7 +111,7 @@ namespace ZaldeLia.Negocio.Servicos
 
                 if (regrasGrupo.Count > 0)
                 {
-                    if (tipoGrupo == TipoPromocao.PrecoFixo)
+                    if (tipoGrupo == TipoPromocao.ValorFixo)
                     {
                         decimal precoFixo = regrasGrupo
                             .Select(r => r.ValorFixoDesconto)

@@ -21,14 +21,14 @@ namespace ZaldeLia.Negocio.Servicos
             _usuarioRepositorio = usuarioRepositorio;
         }
 
-        public async Task<(List<Usuario> lista, bool ok, string mensagem)> BuscarTodosAsync(Usuario usuarioLogado)
+        public async Task<(List<Usuario> data, bool ok, string msg)> BuscarTodosAsync(Usuario usuarioLogado)
         {
             try
             {
                 if (usuarioLogado == null)
                     return (new List<Usuario>(), false, "Usuário logado inválido.");
 
-                bool ehAdmin = usuarioLogado.Tipo == TipoUsuario.Admin;
+                bool ehAdmin = usuarioLogado.Tipo == TipoUsuario.Administrador;
 
                 var q = _ctx.Usuarios
                             .AsNoTracking();
@@ -46,7 +46,7 @@ namespace ZaldeLia.Negocio.Servicos
             }
         }
 
-        public async Task<(Usuario itemEncontrado, bool ok, string mensagem)> ObterUsuarioAsync(Usuario usuarioLogado, int id)
+        public async Task<(Usuario? item, bool ok, string msg)> ObterUsuarioAsync(Usuario usuarioLogado, int id)
         {
             try
             {
@@ -63,7 +63,7 @@ namespace ZaldeLia.Negocio.Servicos
                 if (u == null)
                     return (null!, false, "Usuário não encontrado.");
 
-                bool ehAdmin = usuarioLogado.Tipo == TipoUsuario.Admin;
+                bool ehAdmin = usuarioLogado.Tipo == TipoUsuario.Administrador;
 
                 // Empresa: só do mesmo IdEmpresa. Admin: pode qualquer.
                 if (!ehAdmin && u.IdEmpresa != usuarioLogado.IdEmpresa)
@@ -77,7 +77,7 @@ namespace ZaldeLia.Negocio.Servicos
             }
         }
 
-        public async Task<(bool ok, string mensagem)> SalvarOuAtualizarAsync(Usuario usuarioSalvar, Usuario usuarioLogado)
+        public async Task<(bool ok, string msg)> SalvarOuAtualizarAsync(Usuario usuarioSalvar, Usuario usuarioLogado)
         {
             try
             {
@@ -87,7 +87,7 @@ namespace ZaldeLia.Negocio.Servicos
                 if (usuarioSalvar == null)
                     return (false, "Dados do usuário inválidos.");
 
-                bool ehAdmin = usuarioLogado.Tipo == TipoUsuario.Admin;
+                bool ehAdmin = usuarioLogado.Tipo == TipoUsuario.Administrador;
 
                 // Empresa: força IdEmpresa do logado (empresa não pode salvar em outra)
                 if (!ehAdmin)
@@ -120,7 +120,7 @@ namespace ZaldeLia.Negocio.Servicos
                     return (false, "Empresa pode criar apenas Garçom, Operador ou Entregador.");
 
                 var existeLogin = await _ctx.Usuarios.AsNoTracking()
-                                .AnyAsync(u => u.Login == usuarioSalvar.Login && u.Id != usuarioSalvar.Id);
+                                .AnyAsync(u => u.Login.ToLower() == usuarioSalvar.Login.ToLower() && u.Id != usuarioSalvar.Id);
 
                 if (existeLogin)
                     return (false, "Já existe um usuário com este login.");
@@ -200,7 +200,7 @@ namespace ZaldeLia.Negocio.Servicos
         }
 
         // Na prática vira "inativar"
-        public async Task<(bool ok, string mensagem)> ExcluirUsuarioAsync(Usuario usuarioLogado, int id)
+        public async Task<(bool ok, string msg)> ExcluirUsuarioAsync(Usuario usuarioLogado, int id)
         {
             try
             {
@@ -218,7 +218,7 @@ namespace ZaldeLia.Negocio.Servicos
                 if (usuarioDb == null)
                     return (false, "Usuário não encontrado.");
 
-                bool ehAdmin = usuarioLogado.Tipo == TipoUsuario.Admin;
+                bool ehAdmin = usuarioLogado.Tipo == TipoUsuario.Administrador;
 
                 if (!ehAdmin && usuarioDb.IdEmpresa != usuarioLogado.IdEmpresa)
                     return (false, "Sem permissão para inativar este usuário.");

@@ -10,5 +10,8 @@ namespace ZaldeLia.Core.DTOs.API
 
         // Só para DEV (evitar TLS/certificado bloquear em ambiente local)
         public bool IgnoreServerCertificate { get; init; } = false;
+
+        // Chave da automação (header X-ZaldeLia-Automation-Key); vazia = só o token do usuário
+        public string AutomationKey { get; init; } = "";
     }
 }

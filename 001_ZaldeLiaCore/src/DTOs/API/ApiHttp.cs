@@ -48,7 +48,7 @@ namespace ZaldeLia.Core.DTOs.API
             if (options.IgnoreServerCertificate)
             {
                 handler.ServerCertificateCustomValidationCallback =
-                    (_, _, _, errors) => errors == SslPolicyErrors.None;
+                    (_, _, _, _) => true;
             }
 
             _http = new HttpClient(handler)
@@ -187,14 +187,16 @@ namespace ZaldeLia.Core.DTOs.API
         public async Task<ApiResult<T>> GetAsync<T>(
             string path,
             CancellationToken ct = default,
-            bool requerAutenticacao = true)
+            bool requerAutenticacao = true,
+            bool preferirAutomationKey = false)
         {
+            var porChave = UsarAutomationKey(preferirAutomationKey);
             try
             {
                 return await EnviarAsync<T>(
-                    () => CriarRequest(HttpMethod.Get, path, requerAutenticacao, out _),
+                    () => CriarRequest(HttpMethod.Get, path, requerAutenticacao, out _, porChave),
                     "GET",
-                    requerAutenticacao,
+                    requerAutenticacao && !porChave,
                     ct).ConfigureAwait(false);
             }
             catch (Exception ex)
@@ -207,9 +209,11 @@ namespace ZaldeLia.Core.DTOs.API
             string path,
             TIn payload,
             CancellationToken ct = default,
-            bool requerAutenticacao = true)
+            bool requerAutenticacao = true,
+            bool preferirAutomationKey = false)
         {
             string json;
+            var porChave = UsarAutomationKey(preferirAutomationKey);
 
             try
             {
@@ -219,7 +223,7 @@ namespace ZaldeLia.Core.DTOs.API
                 // cannot be sent again on retry. The JSON is serialized once and reused.
                 return await EnviarAsync<TOut>(() =>
                 {
-                    var req = CriarRequest(HttpMethod.Post, path, requerAutenticacao, out _);
+                    var req = CriarRequest(HttpMethod.Post, path, requerAutenticacao, out _, porChave);
                     if (req is null) return null;
 
                     req.Content = new StringContent(
@@ -228,7 +232,7 @@ namespace ZaldeLia.Core.DTOs.API
                         "application/json");
 
                     return req;
-                }, "POST", requerAutenticacao, ct).ConfigureAwait(false);
+                }, "POST", requerAutenticacao && !porChave, ct).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
@@ -239,14 +243,16 @@ namespace ZaldeLia.Core.DTOs.API
         public async Task<ApiResult<TOut>> PostNoBodyAsync<TOut>(
             string path,
             CancellationToken ct = default,
-            bool requerAutenticacao = true)
+            bool requerAutenticacao = true,
+            bool preferirAutomationKey = false)
         {
+            var porChave = UsarAutomationKey(preferirAutomationKey);
             try
             {
                 return await EnviarAsync<TOut>(
-                    () => CriarRequest(HttpMethod.Post, path, requerAutenticacao, out _),
+                    () => CriarRequest(HttpMethod.Post, path, requerAutenticacao, out _, porChave),
                     "POST",
-                    requerAutenticacao,
+                    requerAutenticacao && !porChave,
                     ct).ConfigureAwait(false);
             }
             catch (Exception ex)
@@ -367,6 +373,13 @@ namespace ZaldeLia.Core.DTOs.API
         }
 
         /// <summary>
+        /// A call that prefers the automation key uses it in place of the user token whenever
+        /// Options.AutomationKey is set; otherwise it goes with the bearer token.
+        /// </summary>
+        private bool UsarAutomationKey(bool preferirAutomationKey)
+            => preferirAutomationKey && !string.IsNullOrWhiteSpace(Options.AutomationKey);
+
+        /// <summary>
         /// Returns null when authentication is required but no token is stored. The request is
         /// disposed in that case.
         /// </summary>
@@ -374,13 +387,16 @@ namespace ZaldeLia.Core.DTOs.API
             HttpMethod method,
             string path,
             bool requerAutenticacao,
-            out string erroToken)
+            out string erroToken,
+            bool porChave = false)
         {
             erroToken = string.Empty;
 
             var req = new HttpRequestMessage(method, NormalizePath(path));
 
-            if (requerAutenticacao && !AplicarBearerToken(req, out erroToken))
+            if (porChave)
+                req.Headers.Add("X-ZaldeLia-Automation-Key", Options.AutomationKey.Trim());
+            else if (requerAutenticacao && !AplicarBearerToken(req, out erroToken))
             {
                 req.Dispose();
                 return null;

@@ -1,12 +1,5 @@
 namespace ZaldeLia.Core.Helpers.Comprovante;
 
-public enum ReceiptAlign
-{
-    Left,
-    Right,
-    Center
-}
-
 /// <summary>
 /// Estilo por segmento (para split esquerda/direita com estilos diferentes).
 /// </summary>

@@ -136,9 +136,10 @@ namespace ZaldeLia.Core.Helpers.EnderecoHelper
     public static class CepCoherenceValidator
     {
         /// <summary>
-        /// One shared client for all lookups; each call waits at most 10 seconds.
+        /// One shared client for all lookups; each call waits at most 10 seconds. A caller may
+        /// replace it (a client with its own handler).
         /// </summary>
-        private static readonly HttpClient _http = new HttpClient
+        public static HttpClient Http { get; set; } = new HttpClient
         {
             Timeout = TimeSpan.FromSeconds(10)
         };
@@ -165,7 +166,7 @@ namespace ZaldeLia.Core.Helpers.EnderecoHelper
 
         private static async Task<CepInfo?> FetchBrasilApiAsync(string cep, CancellationToken ct)
         {
-            using var r = await _http.GetAsync($"https://brasilapi.com.br/api/cep/v2/{cep}", ct);
+            using var r = await Http.GetAsync($"https://brasilapi.com.br/api/cep/v2/{cep}", ct);
             if (!r.IsSuccessStatusCode) return null;
 
             await using var s = await r.Content.ReadAsStreamAsync(ct);
@@ -200,7 +201,7 @@ namespace ZaldeLia.Core.Helpers.EnderecoHelper
 
         private static async Task<CepInfo?> FetchViaCepAsync(string cep, CancellationToken ct)
         {
-            using var r = await _http.GetAsync($"https://viacep.com.br/ws/{cep}/json/", ct);
+            using var r = await Http.GetAsync($"https://viacep.com.br/ws/{cep}/json/", ct);
             if (!r.IsSuccessStatusCode) return null;
 
             await using var s = await r.Content.ReadAsStreamAsync(ct);

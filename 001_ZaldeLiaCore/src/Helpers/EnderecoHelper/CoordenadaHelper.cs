@@ -32,7 +32,7 @@ namespace ZaldeLia.Core.Helpers.EnderecoHelper
 
         /// <summary>
         /// Normaliza lat/lng. Aceita:
-        /// - decimal normal (até ~±180)
+        /// - decimal normal (lat até ±90, lng até ±180)
         /// - valores escalados sem ponto
         ///   (lat 7 dígitos => 1e6; lat 8/9 dígitos => 1e7; lng => 10^(comprimento-2))
         /// Retorna decimal? já arredondado a 6 casas.
@@ -45,7 +45,7 @@ namespace ZaldeLia.Core.Helpers.EnderecoHelper
             if (isLatitude)
             {
                 // Caso 1: já é decimal “normal” dentro da faixa
-                if (Math.Abs(v) <= 180m)
+                if (Math.Abs(v) <= 90m)
                     return Math.Round(v, 6, MidpointRounding.AwayFromZero);
 
                 // Caso 2: valor único gigante -> dividir por potência de 10

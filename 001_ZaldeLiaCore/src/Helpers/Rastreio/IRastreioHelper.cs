@@ -15,10 +15,10 @@ namespace ZaldeLia.Core.Helpers.Rastreio
         Task<DistanceResultDTO?> DistanceHereAsync(AddressResultDTO origin, AddressResultDTO destination, string mode, CancellationToken ct);
         Task<DistanceResultDTO?> DistanceGoogleAsync(AddressResultDTO origin, AddressResultDTO destination, string mode, CancellationToken ct);
         /// <summary>
-        /// Unlike the other distance methods this result is not nullable, so callers expect an
-        /// object back even when no route is found.
+        /// When no route is found the result still comes back, with Best null and the exchange
+        /// kept; null only when a point is missing or has neither a PlaceId nor coordinates.
         /// </summary>
-        Task<GoogleRouteResultDTO> DistanceGoogleRoutesAsync(AddressResultDTO origin, AddressResultDTO destination, string mode, CancellationToken ct);
+        Task<GoogleRouteResultDTO?> DistanceGoogleRoutesAsync(AddressResultDTO origin, AddressResultDTO destination, string mode, CancellationToken ct);
         Task<DistanceResultDTO?> DistanceOrsAsync(AddressResultDTO origin, AddressResultDTO destination, string mode, CancellationToken ct);
 
         /// <summary>

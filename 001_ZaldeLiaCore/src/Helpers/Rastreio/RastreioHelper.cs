@@ -1,5 +1,6 @@
 using ZaldeLia.Core.Config;
 using ZaldeLia.Core.DTOs.Rastreio;
+using ZaldeLia.Core.Util;
 using Microsoft.Extensions.Options;
 using System.Globalization;
 using System.Net.Http;
@@ -16,6 +17,7 @@ namespace ZaldeLia.Core.Helpers.Rastreio
     public class RastreioHelper : IRastreioHelper
     {
         private readonly HttpClient _http;
+        private readonly IHttpClientFactory _httpFactory;
         private readonly RastreioOptions _opt;
 
         /// <summary>
@@ -25,6 +27,7 @@ namespace ZaldeLia.Core.Helpers.Rastreio
         public RastreioHelper(IHttpClientFactory httpFactory, IOptions<RastreioOptions> opt)
         {
             _http = httpFactory.CreateClient("Rastreio");
+            _httpFactory = httpFactory;
             _opt = opt.Value;
         }
 
@@ -81,7 +84,7 @@ namespace ZaldeLia.Core.Helpers.Rastreio
                 Found = true,
                 NormalizedKey = key,
                 Country = req.Country,
-                State = BrUf.ToSigla(state),
+                State = UFBrasil.NormalizeUfSigla(state),
                 City = city,
                 District = district,
                 Street = street,
@@ -132,7 +135,7 @@ namespace ZaldeLia.Core.Helpers.Rastreio
                 Found = true,
                 NormalizedKey = key,
                 Country = req.Country,
-                State = BrUf.ToSigla(req.State),
+                State = UFBrasil.NormalizeUfSigla(req.State),
                 City = req.City,
                 District = req.District,
                 Street = req.Street,
@@ -192,7 +195,7 @@ namespace ZaldeLia.Core.Helpers.Rastreio
                 Found = true,
                 NormalizedKey = key,
                 Country = req.Country,
-                State = BrUf.ToSigla(req.State),
+                State = UFBrasil.NormalizeUfSigla(req.State),
                 City = req.City,
                 District = req.District,
                 Street = req.Street,
@@ -264,7 +267,7 @@ namespace ZaldeLia.Core.Helpers.Rastreio
             var url = $"https://maps.googleapis.com/maps/api/distancematrix/json" +
                       $"?origins={F(o.Latitude!.Value)},{F(o.Longitude!.Value)}" +
                       $"&destinations={F(d.Latitude!.Value)},{F(d.Longitude!.Value)}" +
-                      $"&mode=driving&language=pt-BR&key={_opt.Providers.Google.ApiKey}";
+                      $"&mode={(string.IsNullOrWhiteSpace(mode) ? "driving" : mode)}&language=pt-BR&key={_opt.Providers.Google.ApiKey}";
 
             using var resp = await _http.GetAsync(url, ct);
             if (!resp.IsSuccessStatusCode) return null;
@@ -477,9 +480,9 @@ namespace ZaldeLia.Core.Helpers.Rastreio
             // normaliza para 8 dígitos
             cepDigits = AddressNormalizeHelper.NormalizeZip(cepDigits);
 
-            // This lookup uses its own HttpClient instead of the named client, so the "Rastreio"
-            // client configuration does not apply here.
-            using var client = new HttpClient();
+            // This lookup uses the factory's default client instead of the named one, so the
+            // "Rastreio" client configuration does not apply here.
+            using var client = _httpFactory.CreateClient();
 
             // 1) BrasilAPI (usa velocidade dos Correios - muito rápido)
             //    Endpoint: https://brasilapi.com.br/api/cep/v2/{cep}
@@ -499,7 +502,7 @@ namespace ZaldeLia.Core.Helpers.Rastreio
                         {
                             Found = true,
                             Cep = AddressNormalizeHelper.NormalizeZip(dto.Cep),
-                            State = BrUf.ToSigla(dto.State),
+                            State = UFBrasil.NormalizeUfSigla(dto.State),
                             City = dto.City,
                             District = dto.Neighborhood,
                             CityIbgeCode = dto.CityIbgeCode
@@ -526,7 +529,7 @@ namespace ZaldeLia.Core.Helpers.Rastreio
                         {
                             Found = true,
                             Cep = AddressNormalizeHelper.NormalizeZip(dto.Cep),
-                            State = BrUf.ToSigla(dto.Uf),
+                            State = UFBrasil.NormalizeUfSigla(dto.Uf),
                             City = dto.Localidade,
                             District = dto.Bairro,
                             CityIbgeCode = dto.Ibge
@@ -602,7 +605,7 @@ namespace ZaldeLia.Core.Helpers.Rastreio
                     Found = true,
                     Provider = "GOOGLE",
                     Country = "BR",
-                    State = BrUf.ToSigla(estado),
+                    State = UFBrasil.NormalizeUfSigla(estado),
                     City = municipio,
                     District = bairro,
                     Street = logradouro,
@@ -660,7 +663,7 @@ namespace ZaldeLia.Core.Helpers.Rastreio
                     Number = address.TryGetProperty("houseNumber", out var hn) ? (hn.GetString() ?? "") : "",
                     District = address.TryGetProperty("district", out var di) ? (di.GetString() ?? "") : "",
                     City = address.TryGetProperty("city", out var ci) ? (ci.GetString() ?? "") : "",
-                    State = BrUf.ToSigla(
+                    State = UFBrasil.NormalizeUfSigla(
                         address.TryGetProperty("stateCode", out var sc) ? sc.GetString() :
                         address.TryGetProperty("state", out var st) ? st.GetString() : ""
                     ),
@@ -729,9 +732,9 @@ namespace ZaldeLia.Core.Helpers.Rastreio
 
                     Street = props.TryGetProperty("street", out var st) ? (st.GetString() ?? "") : "",
                     Number = props.TryGetProperty("housenumber", out var hn) ? (hn.GetString() ?? "") : "",
-                    District = props.TryGetProperty("locality", out var loc) ? (loc.GetString() ?? "") : "",
-                    City = props.TryGetProperty("region", out var reg) ? (reg.GetString() ?? "") : "",
-                    State = BrUf.ToSigla(props.TryGetProperty("state", out var uf) ? uf.GetString() : ""),
+                    District = props.TryGetProperty("neighbourhood", out var nb) ? (nb.GetString() ?? "") : "",
+                    City = props.TryGetProperty("locality", out var loc) ? (loc.GetString() ?? "") : "",
+                    State = UFBrasil.NormalizeUfSigla(props.TryGetProperty("region", out var reg) ? reg.GetString() : ""),
                     ZipCode = AddressNormalizeHelper.NormalizeZip(props.TryGetProperty("postalcode", out var zp) ? zp.GetString() : "")
                 };
 

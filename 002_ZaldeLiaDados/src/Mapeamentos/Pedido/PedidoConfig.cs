@@ -66,7 +66,7 @@ namespace ZaldeLia.Dados.Mapeamentos.Pedido
             // the database default applies instead.
             e.Property(p => p.Origem)
                 .HasColumnName("origem")
-                .HasDefaultValue(OrigemPedido.Padrao);
+                .HasDefaultValue(OrigemPedido.Legado);
 
             // A false value equals the CLR default and is left to the database, which also stores
             // false.

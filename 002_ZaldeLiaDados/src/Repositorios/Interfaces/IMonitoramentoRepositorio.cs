@@ -30,13 +30,13 @@ public interface IMonitoramentoRepositorio
        CancellationToken ct);
 
     /// <summary>
-    /// Only RazaoSocial is nullable in the tuple; the entity is not.
+    /// The entity is null when no installation matches; the company name is then empty.
     /// </summary>
-    Task<(MonitoramentoLocal Entidade, string? RazaoSocial)> ObterPorInstallIdEmpresaAsync(Guid installId, CancellationToken ct);
+    Task<(MonitoramentoLocal? Entidade, string EmpresaNome)> ObterPorInstallIdEmpresaAsync(Guid installId, CancellationToken ct);
     /// <summary>
-    /// Logomarca and RazaoSocial may be null, but the log entity may not.
+    /// The log is null when no log has this id; the installation label and company name are then empty.
     /// </summary>
-    Task<(MonitoramentoLocalLog Entidade, string? Logomarca, string? RazaoSocial)> ObterLogPorIdAsync(long id, CancellationToken ct);
+    Task<(MonitoramentoLocalLog? Log, string Instalacao, string EmpresaNome)> ObterLogPorIdAsync(long id, CancellationToken ct);
     Task<MonitoramentoLocalLog?> ObterLogfileAsync(Guid monitoramentoLocalId, string mensagem, CancellationToken ct);
     void AtualizarLog(MonitoramentoLocalLog log);
     /// <summary>
@@ -47,7 +47,7 @@ public interface IMonitoramentoRepositorio
     Task<List<MonitoramentoLocal>> ListarPorMachineGuidAsync(int empresaId, string machineGuid, CancellationToken ct);
     Task<MonitoramentoLocal?> ObterPorIdAsync(Guid id, CancellationToken ct);
 
-    Task<(MonitoramentoLocal Entidade, string? Logomarca)> ObterPorIdEmpresaAsync(Guid id, CancellationToken ct);
+    Task<(MonitoramentoLocal? Entidade, string EmpresaNome)> ObterPorIdEmpresaAsync(Guid id, CancellationToken ct);
 
     Task<List<MonitoramentoLocalLog>> ListarLogsPorMonitoramentoIdAsync(Guid id, int take, CancellationToken ct);
 

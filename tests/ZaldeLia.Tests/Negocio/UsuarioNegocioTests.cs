@@ -1,0 +1,60 @@
+using ZaldeLia.Dados.Repositorios;
+using ZaldeLia.Entidades.Empresa;
+using ZaldeLia.Negocio.Servicos;
+
+namespace ZaldeLia.Tests.Negocio;
+
+public class UsuarioNegocioTests
+{
+    [Fact]
+    public async Task Salva_lista_inativa_e_valida_login()
+    {
+        using var db = BancoDeTeste.Criar();
+        var (empresa, admin) = await EmpresaDeTeste.CriarAsync(db);
+        var negocio = new UsuarioNegocio(db, new UsuarioRepositorio(db));
+
+        var ana = new Usuario { IdEmpresa = empresa.Id, NomeUsuario = " Ana ", Login = " ana ", Senha = "s1", Tipo = TipoUsuario.Garcom };
+        Assert.Equal((true, "Usuário criado com sucesso!"), await negocio.SalvarOuAtualizarAsync(ana, admin));
+
+        var (lista, ok, _) = await negocio.BuscarTodosAsync(admin);
+        Assert.True(ok);
+        Assert.Equal(new[] { "Admin", "Ana" }, lista.Select(u => u.NomeUsuario));
+
+        Assert.Equal(ana.Id, (await negocio.ValidarLoginAsync("ANA", "s1"))?.Id);
+        Assert.Null(await negocio.ValidarLoginAsync("ana", "errada"));
+
+        Assert.True((await negocio.ExcluirUsuarioAsync(admin, ana.Id)).ok);
+        Assert.False(db.NovoContexto().Usuarios.Single(u => u.Id == ana.Id).Status);
+        Assert.Null(await negocio.ValidarLoginAsync("ana", "s1"));
+    }
+
+    [Fact]
+    public async Task Recusa_login_repetido_mesmo_em_outra_caixa()
+    {
+        using var db = BancoDeTeste.Criar();
+        var (empresa, admin) = await EmpresaDeTeste.CriarAsync(db);
+        var negocio = new UsuarioNegocio(db, new UsuarioRepositorio(db));
+
+        var outro = new Usuario { IdEmpresa = empresa.Id, NomeUsuario = "Outro", Login = "ADMIN", Senha = "x", Tipo = TipoUsuario.Garcom };
+        Assert.Equal((false, "Já existe um usuário com este login."), await negocio.SalvarOuAtualizarAsync(outro, admin));
+    }
+
+    [Fact]
+    public async Task Usuario_da_empresa_cria_so_equipe_da_propria_empresa()
+    {
+        using var db = BancoDeTeste.Criar();
+        var (empresa, admin) = await EmpresaDeTeste.CriarAsync(db);
+        var negocio = new UsuarioNegocio(db, new UsuarioRepositorio(db));
+        var gerente = new Usuario { IdEmpresa = empresa.Id, NomeUsuario = "Gerente", Login = "gerente", Senha = "g", Tipo = TipoUsuario.Empresa };
+        Assert.True((await negocio.SalvarOuAtualizarAsync(gerente, admin)).ok);
+
+        var chefe = new Usuario { IdEmpresa = empresa.Id, NomeUsuario = "Chefe", Login = "chefe", Senha = "c", Tipo = TipoUsuario.Administrador };
+        Assert.False((await negocio.SalvarOuAtualizarAsync(chefe, gerente)).ok);
+
+        var caixa = new Usuario { IdEmpresa = 999, NomeUsuario = "Caixa", Login = "caixa", Senha = "c", Tipo = TipoUsuario.Operador };
+        Assert.True((await negocio.SalvarOuAtualizarAsync(caixa, gerente)).ok);
+        Assert.Equal(empresa.Id, caixa.IdEmpresa);
+
+        Assert.False((await negocio.ExcluirUsuarioAsync(gerente, gerente.Id)).ok);
+    }
+}
