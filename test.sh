@@ -8,9 +8,13 @@ cd "$(dirname "$0")"
 SUDO=""
 if [ "$(id -u)" -ne 0 ]; then SUDO="sudo"; fi
 
-if ! command -v pg_lsclusters >/dev/null 2>&1; then
+# PostgreSQL for Dados and Negocio; DejaVu Sans Mono keeps the receipt PDFs monospaced.
+MISSING=""
+command -v pg_lsclusters >/dev/null 2>&1 || MISSING="$MISSING postgresql"
+dpkg -s fonts-dejavu-core >/dev/null 2>&1 || MISSING="$MISSING fonts-dejavu-core"
+if [ -n "$MISSING" ]; then
   $SUDO apt-get update -qq
-  DEBIAN_FRONTEND=noninteractive $SUDO apt-get install -y -qq postgresql >/dev/null
+  DEBIAN_FRONTEND=noninteractive $SUDO apt-get install -y -qq $MISSING >/dev/null
 fi
 
 if [ -z "$(pg_lsclusters -h)" ]; then

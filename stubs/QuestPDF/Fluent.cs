@@ -30,8 +30,9 @@ namespace QuestPDF.Fluent
 
     public sealed class PageDescriptor
     {
-        internal float WidthPt { get; private set; } = 595.4f;   // A4 until Size is called
-        internal float HeightPt { get; private set; } = 842f;
+        // A4 until Size is called.
+        internal float WidthPt { get; private set; } = Units.ToPoints(210, Unit.Millimetre);
+        internal float HeightPt { get; private set; } = Units.ToPoints(297, Unit.Millimetre);
         internal float MarginTopPt { get; private set; }
         internal float MarginBottomPt { get; private set; }
         internal float MarginLeftPt { get; private set; }

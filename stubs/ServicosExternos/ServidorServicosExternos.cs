@@ -16,17 +16,11 @@ public static class Program
 
 public static class ServidorServicosExternos
 {
-    // Average speeds in km/h for each travel mode, by the names each service uses.
-    private static readonly Dictionary<string, double> Velocidades = new(StringComparer.Ordinal)
-    {
-        // Google Distance Matrix (mode) and Routes (travelMode)
-        ["driving"] = 30, ["walking"] = 5, ["bicycling"] = 15,
-        ["DRIVE"] = 30, ["WALK"] = 5, ["BICYCLE"] = 15, ["TWO_WHEELER"] = 35,
-        // HERE (transportMode)
-        ["car"] = 30, ["pedestrian"] = 5, ["bicycle"] = 15, ["scooter"] = 35, ["truck"] = 25,
-        // openrouteservice (profile)
-        ["driving-car"] = 30, ["driving-hgv"] = 25, ["cycling-regular"] = 15, ["foot-walking"] = 5,
-    };
+    // Average speeds in km/h for each travel mode, by the names each service takes.
+    private static readonly Dictionary<string, double> ModosGoogle = new() { ["driving"] = 30, ["walking"] = 5, ["bicycling"] = 15 };
+    private static readonly Dictionary<string, double> ModosRoutes = new() { ["DRIVE"] = 30, ["WALK"] = 5, ["BICYCLE"] = 15, ["TWO_WHEELER"] = 35 };
+    private static readonly Dictionary<string, double> ModosHere = new() { ["car"] = 30, ["pedestrian"] = 5, ["bicycle"] = 15, ["scooter"] = 35, ["truck"] = 25 };
+    private static readonly Dictionary<string, double> PerfisOrs = new() { ["driving-car"] = 30, ["driving-hgv"] = 25, ["cycling-regular"] = 15, ["foot-walking"] = 5 };
 
     public static WebApplication Criar(string[] args)
     {
@@ -50,7 +44,7 @@ public static class ServidorServicosExternos
         {
             string origins = r.Query["origins"].ToString(), destinations = r.Query["destinations"].ToString();
             string mode = string.IsNullOrEmpty(r.Query["mode"]) ? "driving" : r.Query["mode"].ToString();
-            if (origins.Length == 0 || destinations.Length == 0 || !Velocidades.ContainsKey(mode) || mode != mode.ToLowerInvariant())
+            if (origins.Length == 0 || destinations.Length == 0 || !ModosGoogle.ContainsKey(mode))
                 return Results.Json(new { destination_addresses = Array.Empty<string>(), origin_addresses = Array.Empty<string>(), rows = Array.Empty<object>(), status = "INVALID_REQUEST" });
 
             var o = origins.Split('|').Select(PontoGoogle).ToList();
@@ -60,7 +54,7 @@ public static class ServidorServicosExternos
                 elements = d.Select(pd =>
                 {
                     if (po == null || pd == null) return (object)new { status = "NOT_FOUND" };
-                    var (m, s) = TabelaEnderecos.Rota(po.Lat, po.Lng, pd.Lat, pd.Lng, Velocidades[mode]);
+                    var (m, s) = TabelaEnderecos.Rota(po.Lat, po.Lng, pd.Lat, pd.Lng, ModosGoogle[mode]);
                     return new
                     {
                         distance = new { text = TextoDistancia(m), value = (long)Math.Round(m) },
@@ -93,10 +87,10 @@ public static class ServidorServicosExternos
             var d = Waypoint(body?["destination"]);
             string travelMode = body?["travelMode"]?.GetValue<string>() ?? "DRIVE";
             if (o == null || d == null) return ErroGoogle("Invalid origin or destination.");
-            if (!Velocidades.ContainsKey(travelMode) || travelMode != travelMode.ToUpperInvariant())
+            if (!ModosRoutes.ContainsKey(travelMode))
                 return ErroGoogle($"Invalid value at 'travel_mode' ({travelMode}).");
 
-            var (m, s) = TabelaEnderecos.Rota(o.Value.Lat, o.Value.Lng, d.Value.Lat, d.Value.Lng, Velocidades[travelMode]);
+            var (m, s) = TabelaEnderecos.Rota(o.Value.Lat, o.Value.Lng, d.Value.Lat, d.Value.Lng, ModosRoutes[travelMode]);
             JsonNode LatLng((double Lat, double Lng) p) => new JsonObject { ["latLng"] = new JsonObject { ["latitude"] = p.Lat, ["longitude"] = p.Lng } };
             var polyline = new JsonObject { ["encodedPolyline"] = Polyline(o.Value, d.Value) };
             long metros = (long)Math.Round(m);
@@ -152,12 +146,12 @@ public static class ServidorServicosExternos
         app.MapGet("/v8/routes", (HttpRequest r) =>
         {
             string mode = r.Query["transportMode"].ToString();
-            if (!Velocidades.ContainsKey(mode) || mode != mode.ToLowerInvariant() || mode.Contains('-'))
+            if (!ModosHere.ContainsKey(mode))
                 return ErroHere("Illegal input for parameter 'transportMode'");
             if (Coordenada(r.Query["origin"], false) is not (double oLat, double oLng)) return ErroHere("Illegal input for parameter 'origin'");
             if (Coordenada(r.Query["destination"], false) is not (double dLat, double dLng)) return ErroHere("Illegal input for parameter 'destination'");
 
-            var (m, s) = TabelaEnderecos.Rota(oLat, oLng, dLat, dLng, Velocidades[mode]);
+            var (m, s) = TabelaEnderecos.Rota(oLat, oLng, dLat, dLng, ModosHere[mode]);
             var summary = new { duration = (long)Math.Round(s), length = (long)Math.Round(m), baseDuration = (long)Math.Round(s) };
             return Results.Json(new
             {
@@ -202,11 +196,11 @@ public static class ServidorServicosExternos
 
         app.MapGet("/v2/directions/{profile}", (string profile, HttpRequest r) =>
         {
-            if (!Velocidades.ContainsKey(profile) || !profile.Contains('-')) return ErroOrs($"Unknown profile '{profile}'", 404);
+            if (!PerfisOrs.ContainsKey(profile)) return ErroOrs($"Unknown profile '{profile}'", 404);
             if (Coordenada(r.Query["start"], true) is not (double oLat, double oLng)) return ErroOrs("Parameter 'start' has incorrect value or format.");
             if (Coordenada(r.Query["end"], true) is not (double dLat, double dLng)) return ErroOrs("Parameter 'end' has incorrect value or format.");
 
-            var (m, s) = TabelaEnderecos.Rota(oLat, oLng, dLat, dLng, Velocidades[profile]);
+            var (m, s) = TabelaEnderecos.Rota(oLat, oLng, dLat, dLng, PerfisOrs[profile]);
             double dist = Math.Round(m, 1), dur = Math.Round(s, 1);
             var bbox = new[] { Math.Min(oLng, dLng), Math.Min(oLat, dLat), Math.Max(oLng, dLng), Math.Max(oLat, dLat) };
             return Results.Json(new

@@ -35,6 +35,14 @@ public sealed record Endereco(
 
 public static class TabelaEnderecos
 {
+    // Declared before the table: the table's rows normalise their names with it.
+    private static readonly Dictionary<string, string> Abreviacoes = new()
+    {
+        // (No abbreviation that is also a state code, such as AL or PE.)
+        ["av"] = "avenida", ["r"] = "rua", ["pca"] = "praca", ["trav"] = "travessa", ["tv"] = "travessa",
+        ["sen"] = "senador", ["cel"] = "coronel", ["dr"] = "doutor",
+    };
+
     public static readonly IReadOnlyList<Logradouro> Ruas = new Logradouro[]
     {
         new("Avenida Paulista", "Bela Vista", "São Paulo", "SP", "São Paulo", "01310100", "3550308", -23.5709, -46.6450, -23.5558, -46.6622, 1, 2500),
@@ -50,13 +58,6 @@ public static class TabelaEnderecos
 
     private const double RaioTerraM = 6_371_000;
     private const double FatorViario = 1.3;
-
-    private static readonly Dictionary<string, string> Abreviacoes = new()
-    {
-        // (No abbreviation that is also a state code, such as AL or PE.)
-        ["av"] = "avenida", ["r"] = "rua", ["pca"] = "praca", ["trav"] = "travessa", ["tv"] = "travessa",
-        ["sen"] = "senador", ["cel"] = "coronel", ["dr"] = "doutor",
-    };
 
     /// <summary>Lower case, no accents, words separated by single spaces, commas kept as their own words.</summary>
     public static string Normalizar(string texto)
@@ -178,9 +179,10 @@ public static class TabelaEnderecos
     {
         var lista = ruas.ToList();
         string Comum(Func<Logradouro, string> campo) => lista.Select(campo).Distinct().Count() == 1 ? campo(lista[0]) : "";
+        // A city names no district or street, a district no street; a CEP area names what it covers.
         return new Endereco(nivel, lista.Average(r => r.LatMeio), lista.Average(r => r.LngMeio),
-            Comum(r => r.Rua), "", Comum(r => r.Bairro), Comum(r => r.Cidade), Comum(r => r.Uf),
-            Comum(r => r.Estado), Comum(r => r.Cep), Comum(r => r.Ibge));
+            nivel == Nivel.Cep ? Comum(r => r.Rua) : "", "", nivel == Nivel.Cidade ? "" : Comum(r => r.Bairro),
+            Comum(r => r.Cidade), Comum(r => r.Uf), Comum(r => r.Estado), Comum(r => r.Cep), Comum(r => r.Ibge));
     }
 
     /// <summary>Great-circle (haversine) distance in metres.</summary>

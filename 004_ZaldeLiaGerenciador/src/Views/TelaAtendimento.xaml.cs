@@ -1022,8 +1022,8 @@ namespace ZaldeLia.Gerenciador.Views
                 return;
             }
 
-            // The last digit is removed and the others shift right, so 08:30 becomes 00:83, then
-            // 00:08 and 00:00. Text without digits is left as it is.
+            // A full HH:mm field gives four digits, so removing one leaves three. The result is
+            // therefore written as 00:00.
             var digitos =
                 new string((textBox.Text ?? "")
                     .Where(char.IsDigit)
@@ -1032,7 +1032,7 @@ namespace ZaldeLia.Gerenciador.Views
             if (digitos.Length == 0)
                 return;
 
-            digitos = digitos[..^1].PadLeft(4, '0');
+            digitos = digitos[..^1];
 
             textBox.Text =
                 digitos.Length == 4

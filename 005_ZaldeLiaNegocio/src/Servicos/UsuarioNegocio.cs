@@ -237,7 +237,7 @@ namespace ZaldeLia.Negocio.Servicos
         }
 
 
-        public async Task<Usuario> ValidarLoginAsync(string login, string senha)
+        public async Task<Usuario?> ValidarLoginAsync(string login, string senha)
         {
             return await _usuarioRepositorio.ObterPorLoginESenhaAsync(login, senha);
         }
