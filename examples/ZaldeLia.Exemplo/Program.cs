@@ -6,9 +6,9 @@ using ZaldeLia.Dados.Repositorios;
 using ZaldeLia.Entidades.Empresa;
 using ZaldeLia.Negocio.Servicos;
 
-var conexao = Environment.GetEnvironmentVariable("ZALDELIA_CONNECTION")
-    ?? throw new InvalidOperationException("Set ZALDELIA_CONNECTION (./test.sh shows the one it exports).");
-using var db = new ZaldeLiaDbContext(new DbContextOptionsBuilder<ZaldeLiaDbContext>().UseNpgsql(conexao).Options);
+if (Environment.GetEnvironmentVariable("ZALDELIA_CONNECTION") == null)
+    throw new InvalidOperationException("Set ZALDELIA_CONNECTION (./test.sh shows the one it exports).");
+using var db = new ZaldeLiaDbContext();
 Console.WriteLine(db.Database.EnsureCreated() ? "Schema created." : "Schema already there.");
 
 var usuarios = new UsuarioNegocio(db, new UsuarioRepositorio(db));

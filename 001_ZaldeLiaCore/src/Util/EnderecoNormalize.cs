@@ -13,7 +13,7 @@ namespace ZaldeLia.Core.Util
         /// <summary>
         /// Upper case without accents, punctuation or repeated spaces: " São  João. " gives "SAO JOAO".
         /// </summary>
-        public static string Norm(string? s)
+        internal static string Norm(string? s)
             => Regex.Replace(Regex.Replace(Texto.StripAccents(s).ToUpperInvariant(), @"[^A-Z0-9]+", " "), @"\s+", " ").Trim();
 
         /// <summary>

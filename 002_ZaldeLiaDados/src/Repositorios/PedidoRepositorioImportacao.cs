@@ -192,7 +192,7 @@ namespace ZaldeLia.Dados.Repositorios
                 (idempresa, idgrupo, codigoterceiro, nome, descricao, valorbase, status, excluido, ordem, idusuariocriacao, datacriacao)
                 SELECT t.idempresa, t.idgrupo, t.codigoterceiro, t.nome, t.descricao, t.valorbase, true, false, t.ordem, @userId, now()
                 FROM tmp_import_produto t
-                ON CONFLICT ON CONSTRAINT uq_produto_empresa_codigo DO UPDATE
+                ON CONFLICT (idempresa, codigoterceiro) DO UPDATE
                 SET idgrupo            = EXCLUDED.idgrupo,
                     nome               = EXCLUDED.nome,
                     descricao          = EXCLUDED.descricao,
@@ -493,8 +493,8 @@ namespace ZaldeLia.Dados.Repositorios
 
         /// <summary>
         /// The idgrupo and idtamanho values must already be database ids, for example from
-        /// MapearGruposPorCodigoAsync and MapearTamanhosPorCodigoAsync. Existing links are
-        /// reactivated and their excluido flag is cleared.
+        /// MapearGruposPorCodigoAsync and MapearTamanhosPorCodigoAsync. Existing links take the
+        /// imported ativo.
         /// </summary>
         public async Task UpsertGrupoTamanhosAsync(int idEmpresa, int userId, IEnumerable<GrupoTamanho> itens)
         {
@@ -537,12 +537,11 @@ namespace ZaldeLia.Dados.Repositorios
                 {
                     cmdCreate.CommandText = @"
             insert into grupo_tamanho
-              (idempresa, idgrupo, idtamanho, ativo, excluido, idusuariocriacao, datacriacao)
-            select t.idempresa, t.idgrupo, t.idtamanho, t.ativo, false, @userId, now()
+              (idempresa, idgrupo, idtamanho, ativo, idusuariocriacao, datacriacao)
+            select t.idempresa, t.idgrupo, t.idtamanho, t.ativo, @userId, now()
             from tmp_import_grupo_tamanho t
             on conflict (idempresa, idgrupo, idtamanho) do update
             set ativo              = excluded.ativo,
-                excluido           = false,
                 idusuarioalteracao = @userId,
                 dataalteracao      = now();";
                     cmdCreate.Parameters.AddWithValue("userId", userId);

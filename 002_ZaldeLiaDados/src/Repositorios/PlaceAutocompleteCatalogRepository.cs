@@ -87,20 +87,20 @@ namespace ZaldeLia.Dados.Repositorios
             // The increment runs inside the UPDATE, so concurrent touches all count; a NULL count
             // becomes 1 and inactive rows are skipped.
             await _db.Database.ExecuteSqlInterpolatedAsync($@"
-UPDATE public.tb_place_autocomplete_catalog
-SET ""raw_last_access_utc"" = timezone('utc', now()),
-    ""raw_hit_count"" = COALESCE(""raw_hit_count"",0) + 1
-WHERE ""raw_query_hash"" = {queryHash} AND ""raw_is_active"" = true;
+UPDATE public.places_autocomplete_catalog
+SET ""lastaccessutc"" = timezone('utc', now()),
+    ""hitcount"" = COALESCE(""hitcount"",0) + 1
+WHERE ""queryhash"" = {queryHash} AND ""isactive"" = true;
 ", ct);
         }
 
         public async Task TouchByIdAsync(long id, CancellationToken ct)
         {
             await _db.Database.ExecuteSqlInterpolatedAsync($@"
-UPDATE public.tb_place_autocomplete_catalog
-SET ""raw_last_access_utc"" = timezone('utc', now()),
-    ""raw_hit_count"" = COALESCE(""raw_hit_count"",0) + 1
-WHERE ""raw_catalog_id"" = {id} AND ""raw_is_active"" = true;
+UPDATE public.places_autocomplete_catalog
+SET ""lastaccessutc"" = timezone('utc', now()),
+    ""hitcount"" = COALESCE(""hitcount"",0) + 1
+WHERE ""id"" = {id} AND ""isactive"" = true;
 ", ct);
         }
 
@@ -110,10 +110,10 @@ WHERE ""raw_catalog_id"" = {id} AND ""raw_is_active"" = true;
         public async Task DeactivateByHashAsync(string queryHash, string? notes, CancellationToken ct)
         {
             await _db.Database.ExecuteSqlInterpolatedAsync($@"
-UPDATE public.tb_place_autocomplete_catalog
-SET ""raw_is_active"" = false,
-    ""raw_notes"" = {notes}
-WHERE ""raw_query_hash"" = {queryHash} AND ""raw_is_active"" = true;
+UPDATE public.places_autocomplete_catalog
+SET ""isactive"" = false,
+    ""notes"" = {notes}
+WHERE ""queryhash"" = {queryHash} AND ""isactive"" = true;
 ", ct);
         }
 

@@ -1,25 +1,28 @@
 using Microsoft.EntityFrameworkCore;
+using ZaldeLia.Dados.Context;
 
 namespace ZaldeLia.Tests.Dados;
 
 public class EsquemaTests
 {
     [Fact]
-    public void EnsureCreated_CriaOEsquemaDoModelo()
+    public void EnsureCreated_CriaTodasAsTabelasDoModelo()
     {
         using var db = BancoDeTeste.Criar();
 
-        // Every table of the model exists on PostgreSQL.
-        var tabelas = db.Model.GetEntityTypes().Select(t => t.GetTableName()).Where(t => t != null).Distinct().Count();
-        var existentes = db.Database.SqlQueryRaw<int>(
-            "SELECT count(*)::int AS \"Value\" FROM information_schema.tables WHERE table_schema NOT IN ('pg_catalog','information_schema')").Single();
-        Assert.True(existentes >= tabelas, $"{existentes} tables, model has {tabelas}");
+        var doModelo = db.Model.GetEntityTypes().Select(t => t.GetTableName()).OfType<string>().ToHashSet();
+        var noBanco = db.Database.SqlQueryRaw<string>(
+            "SELECT table_name AS \"Value\" FROM information_schema.tables WHERE table_schema = 'public'").ToHashSet();
+
+        Assert.Subset(noBanco, doModelo);
     }
 
     [Fact]
-    public void Migracoes_CadaClasseComUpTemUmId()
+    public void ContextoSemOpcoes_UsaZaldeliaConnectionEConheceCadaMigracaoComUp()
     {
-        using var db = BancoDeTeste.Criar();
+        using var db = new ZaldeLiaDbContext();
+
+        Assert.Equal(Environment.GetEnvironmentVariable("ZALDELIA_CONNECTION"), db.Database.GetConnectionString());
         // 117 migration classes, 36 of them without Up (left out of the build).
         Assert.Equal(81, db.Database.GetMigrations().Count());
     }

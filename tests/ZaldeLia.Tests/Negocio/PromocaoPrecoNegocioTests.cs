@@ -1,5 +1,7 @@
+using ZaldeLia.Entidades.Empresa;
 using ZaldeLia.Entidades.Produto;
 using ZaldeLia.Negocio.Servicos;
+using ZaldeLia.Tests.Dados;
 
 namespace ZaldeLia.Tests.Negocio;
 
@@ -9,10 +11,10 @@ public class PromocaoPrecoNegocioTests
     public async Task Promocao_do_produto_antes_da_do_grupo_e_sem_promocao_preco_base()
     {
         using var db = BancoDeTeste.Criar();
-        var (empresa, admin) = await EmpresaDeTeste.CriarAsync(db);
+        var admin = await Semente.EmpresaComUsuarioAsync(db, TipoUsuario.Administrador);
         var grupo = new Grupo
         {
-            IdEmpresa = empresa.Id, Nome = "Pizzas", CodigoTerceiro = "G1", Agrupamento = "", Descricao = "", Status = true, DataCriacao = DateTime.Now,
+            IdEmpresa = admin.IdEmpresa, Nome = "Pizzas", CodigoTerceiro = "G1", Agrupamento = "", Descricao = "", Status = true, DataCriacao = DateTime.Now,
             TipoUso = new TipoUso { Nome = "Padrão" }, IdUsuarioCriacao = admin.Id,
             Promocao = new GrupoPromocao
             {
@@ -22,7 +24,7 @@ public class PromocaoPrecoNegocioTests
         };
         var produto = new Produto
         {
-            IdEmpresa = empresa.Id, Grupo = grupo, CodigoTerceiro = "P1", Nome = "Margherita", Status = true, ValorBase = 39.90m, DataCriacao = DateTime.Now, IdUsuarioCriacao = admin.Id,
+            IdEmpresa = admin.IdEmpresa, Grupo = grupo, CodigoTerceiro = "P1", Nome = "Margherita", Status = true, ValorBase = 39.90m, DataCriacao = DateTime.Now, IdUsuarioCriacao = admin.Id,
             Promocao = new ProdutoPromocao
             {
                 Ativo = true, Tipo = TipoPromocao.ValorFixo, IdUsuarioCriacao = admin.Id,

@@ -1,6 +1,7 @@
 using ZaldeLia.Dados.Repositorios;
 using ZaldeLia.Entidades.Empresa;
 using ZaldeLia.Negocio.Servicos;
+using ZaldeLia.Tests.Dados;
 
 namespace ZaldeLia.Tests.Negocio;
 
@@ -10,15 +11,15 @@ public class UsuarioNegocioTests
     public async Task Salva_lista_inativa_e_valida_login()
     {
         using var db = BancoDeTeste.Criar();
-        var (empresa, admin) = await EmpresaDeTeste.CriarAsync(db);
+        var admin = await Semente.EmpresaComUsuarioAsync(db, TipoUsuario.Administrador);
         var negocio = new UsuarioNegocio(db, new UsuarioRepositorio(db));
 
-        var ana = new Usuario { IdEmpresa = empresa.Id, NomeUsuario = " Ana ", Login = " ana ", Senha = "s1", Tipo = TipoUsuario.Garcom };
+        var ana = new Usuario { IdEmpresa = admin.IdEmpresa, NomeUsuario = " Ana ", Login = " ana ", Senha = "s1", Tipo = TipoUsuario.Garcom };
         Assert.Equal((true, "Usuário criado com sucesso!"), await negocio.SalvarOuAtualizarAsync(ana, admin));
 
         var (lista, ok, _) = await negocio.BuscarTodosAsync(admin);
         Assert.True(ok);
-        Assert.Equal(new[] { "Admin", "Ana" }, lista.Select(u => u.NomeUsuario));
+        Assert.Equal(new[] { "Ana", admin.NomeUsuario }, lista.Select(u => u.NomeUsuario));
 
         Assert.Equal(ana.Id, (await negocio.ValidarLoginAsync("ANA", "s1"))?.Id);
         Assert.Null(await negocio.ValidarLoginAsync("ana", "errada"));
@@ -32,10 +33,10 @@ public class UsuarioNegocioTests
     public async Task Recusa_login_repetido_mesmo_em_outra_caixa()
     {
         using var db = BancoDeTeste.Criar();
-        var (empresa, admin) = await EmpresaDeTeste.CriarAsync(db);
+        var admin = await Semente.EmpresaComUsuarioAsync(db, TipoUsuario.Administrador);
         var negocio = new UsuarioNegocio(db, new UsuarioRepositorio(db));
 
-        var outro = new Usuario { IdEmpresa = empresa.Id, NomeUsuario = "Outro", Login = "ADMIN", Senha = "x", Tipo = TipoUsuario.Garcom };
+        var outro = new Usuario { IdEmpresa = admin.IdEmpresa, NomeUsuario = "Outro", Login = admin.Login.ToUpper(), Senha = "x", Tipo = TipoUsuario.Garcom };
         Assert.Equal((false, "Já existe um usuário com este login."), await negocio.SalvarOuAtualizarAsync(outro, admin));
     }
 
@@ -43,17 +44,17 @@ public class UsuarioNegocioTests
     public async Task Usuario_da_empresa_cria_so_equipe_da_propria_empresa()
     {
         using var db = BancoDeTeste.Criar();
-        var (empresa, admin) = await EmpresaDeTeste.CriarAsync(db);
+        var admin = await Semente.EmpresaComUsuarioAsync(db, TipoUsuario.Administrador);
         var negocio = new UsuarioNegocio(db, new UsuarioRepositorio(db));
-        var gerente = new Usuario { IdEmpresa = empresa.Id, NomeUsuario = "Gerente", Login = "gerente", Senha = "g", Tipo = TipoUsuario.Empresa };
+        var gerente = new Usuario { IdEmpresa = admin.IdEmpresa, NomeUsuario = "Gerente", Login = "gerente", Senha = "g", Tipo = TipoUsuario.Empresa };
         Assert.True((await negocio.SalvarOuAtualizarAsync(gerente, admin)).ok);
 
-        var chefe = new Usuario { IdEmpresa = empresa.Id, NomeUsuario = "Chefe", Login = "chefe", Senha = "c", Tipo = TipoUsuario.Administrador };
+        var chefe = new Usuario { IdEmpresa = admin.IdEmpresa, NomeUsuario = "Chefe", Login = "chefe", Senha = "c", Tipo = TipoUsuario.Administrador };
         Assert.False((await negocio.SalvarOuAtualizarAsync(chefe, gerente)).ok);
 
         var caixa = new Usuario { IdEmpresa = 999, NomeUsuario = "Caixa", Login = "caixa", Senha = "c", Tipo = TipoUsuario.Operador };
         Assert.True((await negocio.SalvarOuAtualizarAsync(caixa, gerente)).ok);
-        Assert.Equal(empresa.Id, caixa.IdEmpresa);
+        Assert.Equal(admin.IdEmpresa, caixa.IdEmpresa);
 
         Assert.False((await negocio.ExcluirUsuarioAsync(gerente, gerente.Id)).ok);
     }

@@ -128,4 +128,53 @@ namespace ZaldeLia.Dados.Mapeamentos.Produto
             e.HasKey(x => x.Id);
         }
     }
+
+    // Divisao, Extra, ExtraTamanho and FracionamentoRegra as the migrations' model snapshot maps
+    // them: snake_case tables, their Id* columns as foreign keys, unique codes per company.
+    public class DivisaoConfig : IEntityTypeConfiguration<Divisao>
+    {
+        public void Configure(EntityTypeBuilder<Divisao> e)
+        {
+            e.ToTable("divisao");
+            e.HasOne(x => x.Empresa).WithMany().HasForeignKey(x => x.IdEmpresa);
+            e.HasOne(x => x.TipoUso).WithMany(t => t.Divisoes).HasForeignKey(x => x.IdTipoUso);
+        }
+    }
+
+    public class ExtraConfig : IEntityTypeConfiguration<Extra>
+    {
+        public void Configure(EntityTypeBuilder<Extra> e)
+        {
+            e.ToTable("extra");
+            e.HasIndex(x => new { x.IdEmpresa, x.CodigoTerceiro }).IsUnique().HasDatabaseName("uq_extra_empresa_codigo");
+            // The migration that added usopadrao gave it this default, which the import's INSERT relies on.
+            e.Property(x => x.UsoPadrao).HasDefaultValue(false);
+            e.HasOne(x => x.Empresa).WithMany().HasForeignKey(x => x.IdEmpresa);
+            e.HasOne(x => x.GrupoExtra).WithMany().HasForeignKey(x => x.IdGrupoExtra);
+            e.HasOne(x => x.UsuarioCriacao).WithMany().HasForeignKey(x => x.IdUsuarioCriacao).OnDelete(DeleteBehavior.Restrict);
+            e.HasOne(x => x.UsuarioAlteracao).WithMany().HasForeignKey(x => x.IdUsuarioAlteracao).OnDelete(DeleteBehavior.Restrict);
+        }
+    }
+
+    public class ExtraTamanhoConfig : IEntityTypeConfiguration<ExtraTamanho>
+    {
+        public void Configure(EntityTypeBuilder<ExtraTamanho> e)
+        {
+            e.ToTable("extra_tamanho");
+            e.HasIndex(x => new { x.IdExtra, x.IdTamanho }).IsUnique();
+            e.HasOne(x => x.Empresa).WithMany().HasForeignKey(x => x.IdEmpresa).OnDelete(DeleteBehavior.Restrict);
+            e.HasOne(x => x.Extra).WithMany(x => x.ExtraTamanhos).HasForeignKey(x => x.IdExtra);
+            e.HasOne(x => x.Tamanho).WithMany(t => t.ExtraTamanhos).HasForeignKey(x => x.IdTamanho).OnDelete(DeleteBehavior.Restrict);
+        }
+    }
+
+    public class FracionamentoRegraConfig : IEntityTypeConfiguration<FracionamentoRegra>
+    {
+        public void Configure(EntityTypeBuilder<FracionamentoRegra> e)
+        {
+            e.ToTable("fracionamento_regra");
+            e.HasIndex(x => new { x.IdEmpresa, x.CodigoFraciona, x.CodigoDivisao }).IsUnique();
+            e.HasOne(x => x.Empresa).WithMany().HasForeignKey(x => x.IdEmpresa);
+        }
+    }
 }

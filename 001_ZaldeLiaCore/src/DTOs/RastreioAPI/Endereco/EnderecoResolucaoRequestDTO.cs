@@ -1,0 +1,6 @@
+namespace ZaldeLia.Core.DTOs.RastreioAPI.Endereco
+{
+    public class EnderecoResolucaoRequestDTO
+    {
+    }
+}
