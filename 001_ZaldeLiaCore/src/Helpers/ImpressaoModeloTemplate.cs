@@ -1,4 +1,3 @@
-using System.Globalization;
 using ZaldeLia.Core.DTOs;
 using ZaldeLia.Core.Helpers.Comprovante;
 
@@ -13,7 +12,9 @@ namespace ZaldeLia.Core.Helpers
         public static void Imprimir(PedidoJsonDTO pedido, string templateDeltaJson, string impressora, string nomeEmpresa, string enderecoEmpresa, int larguraBobinaMm, int? larguraRealMm, int? numeroVia, string documentName, string numeroComanda)
         {
             var opt = ComprovanteHelper.CriarOptionsPadrao(larguraBobinaMm, larguraRealMm, null, 0, 0, 0, 0);
-            var data = MontarReceiptData(pedido, nomeEmpresa, enderecoEmpresa, numeroVia, numeroComanda);
+            var data = MapToReceiptData(pedido, numeroVia ?? 1, numeroComanda);
+            data.Empresa.Nome = nomeEmpresa ?? data.Empresa.Nome;
+            data.Empresa.Endereco = enderecoEmpresa ?? data.Empresa.Endereco;
             var lines = ComprovanteHelper.GerarLinhas(templateDeltaJson, data, opt);
 
             ReceiptGdiPrinter.PrintLines(lines, opt, impressora,
@@ -23,7 +24,9 @@ namespace ZaldeLia.Core.Helpers
         public static void ImprimirComoPdf(PedidoJsonDTO pedido, string templateDeltaJson, string caminhoPdf, string nomeEmpresa, string enderecoEmpresa, int larguraBobinaMm, int? larguraRealMm, int? numeroVia, string numeroComanda, bool abrirAoFinal)
         {
             var opt = ComprovanteHelper.CriarOptionsPadrao(larguraBobinaMm, larguraRealMm, null, 0, 0, 0, 0);
-            var data = MontarReceiptData(pedido, nomeEmpresa, enderecoEmpresa, numeroVia, numeroComanda);
+            var data = MapToReceiptData(pedido, numeroVia ?? 1, numeroComanda);
+            data.Empresa.Nome = nomeEmpresa ?? data.Empresa.Nome;
+            data.Empresa.Endereco = enderecoEmpresa ?? data.Empresa.Endereco;
             var pdf = ComprovanteHelper.GerarPdfBytes(templateDeltaJson, data, opt);
 
             var dir = Path.GetDirectoryName(Path.GetFullPath(caminhoPdf));
@@ -33,39 +36,113 @@ namespace ZaldeLia.Core.Helpers
             if (abrirAoFinal) ImpressaoHelper.AbrirArquivo(caminhoPdf);
         }
 
-        /// <summary>
-        /// The order as the template tokens read it: amounts as pt-BR currency, the company name and
-        /// address from the arguments when given, else from the order.
-        /// </summary>
-        public static ReceiptData MontarReceiptData(PedidoJsonDTO pedido, string? nomeEmpresa, string? enderecoEmpresa, int? numeroVia, string? numeroComanda)
+        public static ReceiptData MapToReceiptData(PedidoJsonDTO pedido, int numeroVia, string numeroComanda)
         {
-            var br = new CultureInfo("pt-BR");
-            string tipoAtendimento = pedido.codigo_tipo switch
-            {
-                3 => string.IsNullOrWhiteSpace(pedido.mesa) ? "CONSUMO LOCAL" : $"CONSUMO LOCAL - Mesa {pedido.mesa.Trim()}",
-                2 => "RETIRADA NO BALCÃO",
-                _ => "ENTREGA PARA:"
-            };
+            // pt-BR formatting gives amounts as "R$ 44,90" and dates as dd/MM/yy with an "h"
+            // suffix, for example "05/03/24 19:30h".
+            var br = new System.Globalization.CultureInfo("pt-BR");
 
-            var entregaBloco = "";
-            if (pedido.codigo_tipo != 2 && pedido.codigo_tipo != 3 && pedido.entrega != null)
+            string tipoAtendimento;
+            string entregaBloco = "";
+
+            // codigo_tipo 3 is a table, 2 is counter pickup, and any other value is printed as
+            // delivery with an address block.
+            if (pedido.codigo_tipo == 3)
             {
-                var e = pedido.entrega;
-                var linhas = new List<string> { $"{e.endereco}, {e.numero}".Trim().TrimEnd(',') + (string.IsNullOrWhiteSpace(e.complemento) ? "" : $" - {e.complemento.Trim()}") };
-                linhas.Add($"{e.bairro} - {e.cidade}/{e.uf}".Trim().TrimEnd('-', ' '));
-                if (!string.IsNullOrWhiteSpace(e.cep)) linhas.Add($"CEP: {e.cep}");
-                entregaBloco = string.Join("\n", linhas.Where(l => !string.IsNullOrWhiteSpace(l)));
+                // 3 = mesa
+                var m = (pedido.mesa ?? "").Trim();
+                tipoAtendimento = string.IsNullOrWhiteSpace(m) ? "CONSUMO LOCAL" : $"CONSUMO LOCAL - Mesa {m}";
+            }
+            else if (pedido.codigo_tipo == 2)
+            {
+                tipoAtendimento = "RETIRADA NO BALCÃO";
+            }
+            else
+            {
+                tipoAtendimento = "ENTREGA PARA:";
+                if (pedido.entrega != null)
+                {
+                    var e = pedido.entrega;
+                    // TrimEnd(',') drops the trailing comma when the street number is empty, so
+                    // "Rua X, " becomes "Rua X".
+                    var linha1 = $"{e.endereco}, {e.numero}".Trim().TrimEnd(',');
+                    var compl = (e.complemento ?? "").Trim();
+                    if (!string.IsNullOrWhiteSpace(compl))
+                        linha1 += $" - {compl}";
+
+                    // Trimming '-' and ' ' removes the separator left over when city and state are
+                    // empty. An empty bairro still leaves a leading "- ".
+                    var linha2 = $"{e.bairro} - {e.cidade}/{e.uf}".Trim().TrimEnd('-', ' ');
+                    var linha3 = string.IsNullOrWhiteSpace(e.cep) ? "" : $"CEP: {e.cep}";
+                    entregaBloco = linha1;
+                    if (!string.IsNullOrWhiteSpace(linha2))
+                        entregaBloco += "\n" + linha2;
+                    if (!string.IsNullOrWhiteSpace(linha3))
+                        entregaBloco += "\n" + linha3;
+                }
             }
 
             var taxa = pedido.valor_taxa_entrega ?? 0m;
             var desconto = pedido.valor_desconto ?? 0m;
+            var geral = pedido.valor_total_pedido;
+            // Subtotal is rebuilt from the stored total: geral − taxa + desconto. With the test
+            // order, 63.90 − 0.00 + 0.00 = 63.90; with a total of 50.00, a fee of 5.00 and a
+            // discount of 3.00, the subtotal prints as 48.00.
+            var subtotal = geral - taxa + desconto;
+
+            var itens = new List<ReceiptData.ItemData>();
+            foreach (var it in pedido.itens ?? new List<item>())
+            {
+                var sabores = new List<ReceiptData.SaborData>();
+                foreach (var s in it.produto ?? new List<produto>())
+                {
+                    sabores.Add(new ReceiptData.SaborData
+                    {
+                        Codigo = s.codigo ?? "",
+                        Nome = s.nome ?? "",
+                        Obs = s.descricao ?? ""
+                    });
+                }
+
+                var extras = new List<ReceiptData.ExtraData>();
+                foreach (var ex in it.extras ?? new List<extra>())
+                {
+                    extras.Add(new ReceiptData.ExtraData
+                    {
+                        Nome = ex.nome ?? "",
+                        Valor = ex.valor_total.ToString("C", br)
+                    });
+                }
+
+                var obsItem = (it?.observacao ?? "").Trim();
+                if (string.IsNullOrWhiteSpace(obsItem))
+                {
+                    // When observacao is empty, a public property named "observacoes" (any case)
+                    // is read by reflection, if the item type has one.
+                    var p = it?.GetType().GetProperty("observacoes", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
+                    if (p?.GetValue(it) is string s2)
+                        obsItem = (s2 ?? "").Trim();
+                }
+
+                itens.Add(new ReceiptData.ItemData
+                {
+                    Qtd = (it.quantidade <= 0 ? 1 : it.quantidade).ToString(),
+                    Grupo = it.grupo ?? "",
+                    Tamanho = it.nome_tamanho ?? "",
+                    Divisao = it.divisao_nome ?? "",
+                    Valor = it.valor_total.ToString("C", br),
+                    Observacoes = obsItem,
+                    Sabores = sabores,
+                    Extras = extras
+                });
+            }
 
             return new ReceiptData
             {
                 Empresa = new ReceiptData.EmpresaData
                 {
-                    Nome = nomeEmpresa ?? pedido.nome_empresa ?? "",
-                    Endereco = enderecoEmpresa ?? pedido.endereco_empresa ?? ""
+                    Nome = pedido.nome_empresa ?? "",
+                    Endereco = pedido.endereco_empresa ?? ""
                 },
                 Pedido = new ReceiptData.PedidoData
                 {
@@ -74,7 +151,7 @@ namespace ZaldeLia.Core.Helpers
                     DataHora = pedido.data_pedido.ToString("dd/MM/yy HH:mm", br) + "h",
                     TipoAtendimento = tipoAtendimento,
                     EntregaBloco = entregaBloco,
-                    Via = $"{numeroVia ?? 1} VIA"
+                    Via = $"{numeroVia} VIA"
                 },
                 Cliente = new ReceiptData.ClienteData
                 {
@@ -83,37 +160,15 @@ namespace ZaldeLia.Core.Helpers
                 },
                 Total = new ReceiptData.TotalData
                 {
-                    Subtotal = (pedido.valor_total_pedido - taxa + desconto).ToString("C", br),
+                    Subtotal = subtotal.ToString("C", br),
                     TaxaEntrega = taxa.ToString("C", br),
-                    Desconto = desconto > 0 ? desconto.ToString("C", br) : "",
-                    Geral = pedido.valor_total_pedido.ToString("C", br)
+                    Geral = geral.ToString("C", br)
                 },
                 Pagamento = new ReceiptData.PagamentoData
                 {
-                    Nome = pedido.pagamento?.forma_pagamento ?? "",
-                    QuerTroco = pedido.pagamento?.quer_troco ?? false,
-                    TrocoPara = pedido.pagamento?.quer_troco == true ? pedido.pagamento.valor_troco.ToString("C", br) : ""
+                    Nome = pedido.pagamento?.forma_pagamento ?? ""
                 },
-                Itens = (pedido.itens ?? new List<item>()).Select(it => new ReceiptData.ItemData
-                {
-                    Qtd = (it.quantidade <= 0 ? 1 : it.quantidade).ToString(),
-                    Grupo = it.grupo ?? "",
-                    Tamanho = it.nome_tamanho ?? "",
-                    Divisao = it.divisao_nome ?? "",
-                    Valor = it.valor_total.ToString("C", br),
-                    Observacoes = (it.observacao ?? "").Trim(),
-                    Sabores = (it.produto ?? new List<produto>()).Select(s => new ReceiptData.SaborData
-                    {
-                        Codigo = s.codigo ?? "",
-                        Nome = s.nome ?? "",
-                        Obs = s.descricao ?? ""
-                    }).ToList(),
-                    Extras = (it.extras ?? new List<extra>()).Select(x => new ReceiptData.ExtraData
-                    {
-                        Nome = x.nome ?? "",
-                        Valor = x.valor_total.ToString("C", br)
-                    }).ToList()
-                }).ToList()
+                Itens = itens
             };
         }
     }
