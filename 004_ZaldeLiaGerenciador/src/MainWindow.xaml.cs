@@ -452,6 +452,7 @@ namespace ZaldeLia.Gerenciador
             if (!TarefaExiste("ZaldeLia.Gerenciador.AutoStart"))
             {
                 RegistrarLogErro("Tarefa AutoStart do Gerenciador não encontrada.");
+                GarantirTarefasGerenciador();
             }
         }
 
@@ -2302,8 +2303,25 @@ namespace ZaldeLia.Gerenciador
                 service.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(15));
             });
 
-        public Task<bool> ReiniciarAutomationManualAsync() =>
-            ExecutarAcaoServicoAsync("reiniciar", ReiniciarServico);
+        /// <summary>
+        /// After the restart, waits up to 60 seconds for the status the health loop works out to
+        /// read Healthy.
+        /// </summary>
+        public async Task<bool> ReiniciarAutomationManualAsync()
+        {
+            if (!await ExecutarAcaoServicoAsync("reiniciar", ReiniciarServico))
+                return false;
+
+            for (var limite = DateTime.UtcNow.AddSeconds(60); DateTime.UtcNow < limite; await Task.Delay(2000))
+            {
+                await Dispatcher.InvokeAsync(AtualizarHealthAutomation);
+                if (_ultimoStatusHealth == "Healthy")
+                    return true;
+            }
+
+            RegistrarLogErro($"Automation reiniciado, mas não ficou saudável em 60 s. Status: {_ultimoStatusHealth}");
+            return false;
+        }
 
         /// <summary>
         /// Runs off the UI thread; true once the service reached the awaited state, false on any

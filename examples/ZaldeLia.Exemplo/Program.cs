@@ -9,7 +9,13 @@ using ZaldeLia.Negocio.Servicos;
 if (Environment.GetEnvironmentVariable("ZALDELIA_CONNECTION") == null)
     throw new InvalidOperationException("Set ZALDELIA_CONNECTION (./test.sh shows the one it exports).");
 using var db = new ZaldeLiaDbContext();
-Console.WriteLine(db.Database.EnsureCreated() ? "Schema created." : "Schema already there.");
+if (db.Database.EnsureCreated())
+{
+    // As the migration AddConstraintProdutoEmpresaCodigo does: the product import's ON CONFLICT names this constraint.
+    db.Database.ExecuteSqlRaw("ALTER TABLE produto ADD CONSTRAINT uq_produto_empresa_codigo UNIQUE USING INDEX ux_produto_empresa_codigo");
+    Console.WriteLine("Schema created.");
+}
+else Console.WriteLine("Schema already there.");
 
 var usuarios = new UsuarioNegocio(db, new UsuarioRepositorio(db));
 var admin = await usuarios.ValidarLoginAsync("admin", "admin123");

@@ -47,9 +47,9 @@ public sealed class Memoria
 
         // Demo orders: two today (one waiting for the till, one printed) and one from three days ago.
         var hoje = DateTime.Today;
-        Adicionar(1, "1001", hoje.AddHours(11.5), "Ana Souza", "entrega", 0, 59.90m);
-        Adicionar(2, "1002", hoje.AddHours(12), "Bruno Lima", "retirada", 1, 42.00m);
-        Adicionar(3, "998", hoje.AddDays(-3).AddHours(20), "Carla Dias", "consumo_local", 1, 87.50m);
+        Adicionar(1, "1001", hoje.AddHours(11.5), "Ana Souza", "entrega", 1, 59.90m);
+        Adicionar(2, "1002", hoje.AddHours(12), "Bruno Lima", "retirada", 3, 42.00m);
+        Adicionar(3, "998", hoje.AddDays(-3).AddHours(20), "Carla Dias", "consumo_local", 3, 87.50m);
     }
 
     private void Adicionar(int id, string numero, DateTime data, string cliente, string tipo, int status, decimal total)
@@ -65,11 +65,11 @@ public sealed class Memoria
         Pedidos[id] = p;
     }
 
-    /// <summary>Automation status: 0 waiting for the till, 1 processed, 2 cancelled.</summary>
+    /// <summary>Automation status, numbered as the Gerenciador reads it: 1 in process (waiting for the till), 2 cancelled, 3 processed.</summary>
     public static void DefinirStatus(PedidoGerenciadorDetalheDTO p, int status)
     {
         p.Status = status;
-        p.StatusDescricao = status switch { 0 => "Em processo", 1 => "Processado", _ => "Cancelado" };
+        p.StatusDescricao = status switch { 1 => "Em processo", 3 => "Processado", _ => "Cancelado" };
         p.PodeCancelar = p.PodeReimprimir = status != 2;
     }
 

@@ -26,7 +26,7 @@ public static class PedidoRotas
                 {
                     Itens = lista.Skip((Math.Max(pagina, 1) - 1) * tamanhoPagina).Take(tamanhoPagina).Select(Memoria.Resumo).ToList(),
                     Total = lista.Count, Pagina = pagina, TamanhoPagina = tamanhoPagina,
-                    TotalEmProcesso = lista.Count(p => p.Status == 0), TotalProcessados = lista.Count(p => p.Status == 1),
+                    TotalEmProcesso = lista.Count(p => p.Status == 1), TotalProcessados = lista.Count(p => p.Status == 3),
                     TotalCancelados = lista.Count(p => p.Status == 2)
                 };
             }
@@ -86,7 +86,7 @@ public static class PedidoRotas
                     var erro = p is null ? "Pedido não encontrado." : "Pedido cancelado.";
                     return Results.NotFound(new { Sucesso = false, Mensagem = erro, Numero = numero, Retorno = new RetornoDto { Status = 1, Message = erro } });
                 }
-                Memoria.DefinirStatus(p, 0);
+                Memoria.DefinirStatus(p, 1);
                 LiberarClaims(m, p.Id);
                 return Results.Ok(new { Sucesso = true, Mensagem = "Pedido marcado para reprocessar.", Numero = numero, Retorno = new RetornoDto { Status = 0, Message = "OK" } });
             }
@@ -97,7 +97,7 @@ public static class PedidoRotas
             {
                 var p = m.PorNumero(numero);
                 if (p is null) return Results.NotFound(new RetornoDto { Status = 1, Message = "Pedido não encontrado." });
-                Memoria.DefinirStatus(p, 1);
+                Memoria.DefinirStatus(p, 3);
                 LiberarClaims(m, p.Id);
                 return Results.Ok(new RetornoDto { Status = 0, Message = "Pedido processado." });
             }
@@ -106,14 +106,14 @@ public static class PedidoRotas
         {
             lock (m)
             {
-                var pendentes = m.Pedidos.Values.Where(p => p.Status == 0).ToList();
+                var pendentes = m.Pedidos.Values.Where(p => p.Status == 1).ToList();
                 pendentes.ForEach(p => LiberarClaims(m, p.Id));
                 return new RetornoDto { Status = 0, Message = $"{pendentes.Count} pedido(s) pendente(s) liberado(s)." };
             }
         });
         app.MapGet("/pedido/para-processar", (string? destino) =>
         {
-            lock (m) return m.Pedidos.Values.Where(p => p.Status == 0).Select(m.Json).ToList();
+            lock (m) return m.Pedidos.Values.Where(p => p.Status == 1).Select(m.Json).ToList();
         });
 
         // Claims: an order waiting for the till is handed to one register for two minutes at a time.
@@ -122,7 +122,7 @@ public static class PedidoRotas
             lock (m)
             {
                 var agora = DateTime.UtcNow;
-                foreach (var p in m.Pedidos.Values.Where(p => p.Status == 0 && !m.Claims.Values.Any(c => c.IdPedido == p.Id && c.ExpiraEmUtc > agora)).ToList())
+                foreach (var p in m.Pedidos.Values.Where(p => p.Status == 1 && !m.Claims.Values.Any(c => c.IdPedido == p.Id && c.ExpiraEmUtc > agora)).ToList())
                 {
                     var c = new PedidoClaimDTO { ClaimId = Guid.NewGuid().ToString("N"), IdPedido = p.Id, CaixaId = destino ?? "", ExpiraEmUtc = agora.AddMinutes(2), Pedido = m.Json(p) };
                     m.Claims[c.ClaimId] = c;
@@ -134,7 +134,7 @@ public static class PedidoRotas
             Claim(m, claimId, c => new ClaimConfirmacaoResponse { Success = true, Pedido = c.IdPedido, ClaimId = c.ClaimId, Status = "Recebido" }));
         app.MapPost("/pedido/automation/claim/{claimId}/processado", (string claimId, ClaimConfirmacaoDTO dto) => Claim(m, claimId, c =>
         {
-            Memoria.DefinirStatus(m.Pedidos[c.IdPedido], 1);
+            Memoria.DefinirStatus(m.Pedidos[c.IdPedido], 3);
             m.Claims.Remove(c.ClaimId);
             return new ClaimConfirmacaoResponse { Success = true, Pedido = c.IdPedido, ClaimId = c.ClaimId, Status = "Processado" };
         }));
@@ -148,9 +148,9 @@ public static class PedidoRotas
             lock (m)
             {
                 if (!m.Pedidos.TryGetValue(dto.IdPedido, out var p)) return Results.NotFound(new ReconciliarPedidoProcessadoResponse { IdPedido = dto.IdPedido, Mensagem = "Pedido não encontrado." });
-                var jaProcessado = p.Status == 1;
+                var jaProcessado = p.Status == 3;
                 var claimAtualizado = m.Claims.Remove(dto.ClaimIdAnterior);
-                Memoria.DefinirStatus(p, 1);
+                Memoria.DefinirStatus(p, 3);
                 LiberarClaims(m, p.Id);
                 return Results.Ok(new ReconciliarPedidoProcessadoResponse
                 {

@@ -7,7 +7,7 @@ namespace ZaldeLia.Tests;
 
 /// <summary>
 /// Gives each test its own PostgreSQL database, dropped and created from the model with
-/// EnsureCreated(), on the server that ZALDELIA_CONNECTION names (test.sh sets it).
+/// EnsureCreated() plus the product code constraint, on the server that ZALDELIA_CONNECTION names (test.sh sets it).
 /// </summary>
 public static class BancoDeTeste
 {
@@ -24,6 +24,8 @@ public static class BancoDeTeste
         var db = NovoContexto(conexao.ConnectionString);
         db.Database.EnsureDeleted();
         db.Database.EnsureCreated();
+        // As the migration AddConstraintProdutoEmpresaCodigo does: the product import's ON CONFLICT names this constraint.
+        db.Database.ExecuteSqlRaw("ALTER TABLE produto ADD CONSTRAINT uq_produto_empresa_codigo UNIQUE USING INDEX ux_produto_empresa_codigo");
         return db;
     }
 

@@ -1,7 +1,7 @@
 namespace ZaldeLia.Core.DTOs;
 
 /// <summary>
-/// Product with its price for a size, used when pricing an order.
+/// Element type that lists name and no code fills or reads yet.
 /// </summary>
 public class ProdutoCalcDto
 {

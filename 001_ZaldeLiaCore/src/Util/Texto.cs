@@ -1,5 +1,4 @@
-using System.Globalization;
-using System.Text;
+using System.Diagnostics.CodeAnalysis;
 using ZaldeLia.Core.Helpers.Endereco;
 
 namespace ZaldeLia.Core.Util
@@ -10,23 +9,14 @@ namespace ZaldeLia.Core.Util
     public static class Texto
     {
         /// <summary>
-        /// Keeps only digits; null or blank gives "".
+        /// Keeps only digits: null gives null, blank gives "".
         /// </summary>
-        public static string DigitsOnly(string? s) => EnderecoNormalizeHelper.Digits(s);
+        [return: NotNullIfNotNull(nameof(s))]
+        public static string? DigitsOnly(string? s) => s == null ? null : EnderecoNormalizeHelper.Digits(s);
 
         /// <summary>
-        /// Removes accents and keeps the case: "São João" gives "Sao Joao".
+        /// Trimmed, upper case and without accents, for comparisons: "São João " gives "SAO JOAO".
         /// </summary>
-        public static string StripAccents(string? s)
-        {
-            if (string.IsNullOrEmpty(s)) return string.Empty;
-            var formD = s.Normalize(NormalizationForm.FormD);
-            var sb = new StringBuilder(formD.Length);
-            foreach (var ch in formD)
-            {
-                if (CharUnicodeInfo.GetUnicodeCategory(ch) != UnicodeCategory.NonSpacingMark) sb.Append(ch);
-            }
-            return sb.ToString().Normalize(NormalizationForm.FormC);
-        }
+        public static string StripAccents(string? s) => EnderecoNormalizeHelper.Normalizar(s ?? "");
     }
 }

@@ -445,7 +445,7 @@ namespace ZaldeLia.Dados.Repositorios
                 .Where(p => p.IdEmpresa == idEmpresa
                          && !p.Excluido
                          && p.CodigoTerceiro != null
-                         && EF.Functions.ILike(p.CodigoTerceiro!, pattern))
+                         && EF.Functions.ILike(p.CodigoTerceiro!, pattern, "\\"))
                 .ToListAsync();
         }
 
@@ -458,7 +458,7 @@ namespace ZaldeLia.Dados.Repositorios
                 .Where(p => p.IdEmpresa == idEmpresa
                             && !p.Excluido
                             && p.CodigoTerceiro != null
-                            && EF.Functions.ILike(p.CodigoTerceiro!, pattern))
+                            && EF.Functions.ILike(p.CodigoTerceiro!, pattern, "\\"))
                 .ToListAsync();
         }
 

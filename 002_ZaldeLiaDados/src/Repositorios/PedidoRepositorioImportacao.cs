@@ -192,7 +192,7 @@ namespace ZaldeLia.Dados.Repositorios
                 (idempresa, idgrupo, codigoterceiro, nome, descricao, valorbase, status, excluido, ordem, idusuariocriacao, datacriacao)
                 SELECT t.idempresa, t.idgrupo, t.codigoterceiro, t.nome, t.descricao, t.valorbase, true, false, t.ordem, @userId, now()
                 FROM tmp_import_produto t
-                ON CONFLICT (idempresa, codigoterceiro) DO UPDATE
+                ON CONFLICT ON CONSTRAINT uq_produto_empresa_codigo DO UPDATE
                 SET idgrupo            = EXCLUDED.idgrupo,
                     nome               = EXCLUDED.nome,
                     descricao          = EXCLUDED.descricao,

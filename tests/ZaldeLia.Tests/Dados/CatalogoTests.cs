@@ -81,6 +81,20 @@ public class CatalogoTests
     }
 
     [Fact]
+    public async Task Produtos_BuscaPorPrefixoOuBaseDeCodigoExigeOSublinhado()
+    {
+        using var db = BancoDeTeste.Criar();
+        var u = await Semente.EmpresaComUsuarioAsync(db);
+        var grupo = await Semente.GrupoAsync(db, u, "PZ", "Pizzas");
+        foreach (var codigo in new[] { "abc_1", "ABC_2", "abcx1" })
+            await Semente.ProdutoAsync(db, u, grupo, codigo, codigo, 10m);
+
+        var repo = new GrupoProdutoRepositorio(db.NovoContexto());
+        Assert.Equal(new[] { "ABC_2", "abc_1" }, (await repo.BuscarProdutosPorPrefixoCodigoAsync(u.IdEmpresa, " abc ")).Select(p => p.CodigoTerceiro).Order(StringComparer.Ordinal));
+        Assert.Equal(2, (await repo.BuscarProdutosPorBaseCodigoAsync(u.IdEmpresa, "ABC")).Count());
+    }
+
+    [Fact]
     public async Task ExportarGrupos_FracionaPelaRegraOuPelaMaiorDivisaoEUmComplemento()
     {
         using var db = BancoDeTeste.Criar();

@@ -66,7 +66,8 @@ public class EnderecosTests
 
         var busca = new PlaceDetailsCatalogRepository(db.NovoContexto());
         var achado = (await busca.SearchByComponentsAsync("R. XV de Novembro", "10", "curitiba", "pr", "80020000", default))!;
-        Assert.Equal(("R. XV de Novembro, 10", "Rua XV de Novembro", 2), (achado.FormattedAddress, achado.Route, achado.HitCount));
+        // Saved again without a postal code, the place keeps the CEP digits it had.
+        Assert.Equal(("R. XV de Novembro, 10", "Rua XV de Novembro", 2, "80020000"), (achado.FormattedAddress, achado.Route, achado.HitCount, achado.CepDigits));
         Assert.Single(await busca.SearchApprovedByTextAsync("novembro", null, null, 5, default));
         Assert.Null(await busca.SearchByComponentsAsync("Rua Riachuelo", "10", "Curitiba", "PR", null, default));
     }

@@ -27,6 +27,7 @@ public class ImportacaoTests
             new Produto { IdGrupo = grupo.Id, CodigoTerceiro = "P2", Nome = "Mussarela", ValorBase = 40m },
             new Produto { IdGrupo = grupo.Id, CodigoTerceiro = " ", Nome = "Sem código" },
         });
+        // A code already saved is updated through the ON CONFLICT on uq_produto_empresa_codigo.
         await imp.UpsertProdutosAsync(u.IdEmpresa, u.Id, new[] { new Produto { IdGrupo = grupo.Id, CodigoTerceiro = "p2", Nome = "Muçarela", ValorBase = 42m } });
         await imp.UpsertExtrasAsync(u.IdEmpresa, u.Id, new[] { new Extra { IdGrupoExtra = bordas.Id, CodigoTerceiro = "cat", Nome = "Catupiry", ValorAdicional = 8m } });
         await imp.UpsertExtrasAsync(u.IdEmpresa, u.Id, new[] { new Extra { IdGrupoExtra = bordas.Id, CodigoTerceiro = "CAT", Nome = "Catupiry", ValorAdicional = 9m } });

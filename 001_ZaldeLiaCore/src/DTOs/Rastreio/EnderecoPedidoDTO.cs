@@ -1,7 +1,7 @@
 namespace ZaldeLia.Core.DTOs.Rastreio
 {
     /// <summary>
-    /// Delivery address of an order, with the route figures kept from the address step.
+    /// Delivery address of an order.
     /// </summary>
     public class EnderecoPedidoDTO
     {
@@ -11,9 +11,5 @@ namespace ZaldeLia.Core.DTOs.Rastreio
         public string? Rua { get; set; }
         public string? Numero { get; set; }
         public string? CEP { get; set; }
-        public string? PlaceId { get; set; }
-        public double? DistanciaRotaKm { get; set; }
-        public double? DuracaoRotaMin { get; set; }
-        public string? RotaProvider { get; set; }
     }
 }

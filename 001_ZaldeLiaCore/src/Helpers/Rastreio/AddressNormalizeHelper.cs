@@ -19,7 +19,7 @@ namespace ZaldeLia.Core.Helpers.Rastreio
         /// </summary>
         public static string NormalizeZip(string? zip)
         {
-            var d = Texto.DigitsOnly(zip);
+            var d = Texto.DigitsOnly(zip ?? "");
             return d.Length is > 0 and < 8 ? d.PadLeft(8, '0') : d;
         }
     }
