@@ -92,7 +92,7 @@ public static class ReceiptGdiPrinter
             float x = originX + printableX + padLeft;
             float y = originY + printableY;
 
-            float contentW = Math.Max(10, pageBounds.Width - padLeft * 2);
+            float contentW = Math.Max(10, HundredthInchToPx(pageBounds.Width, g.DpiX) - padLeft * 2);
             float contentW_PrintArea = Math.Max(10, printableW - padLeft * 2);
             // Uses the narrower of page and printable widths so column counts never exceed what
             // the head can print.
