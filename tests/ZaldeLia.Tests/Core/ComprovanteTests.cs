@@ -65,6 +65,18 @@ public class ComprovanteTests
         Assert.DoesNotContain("Troco", textoPdf);
     }
 
+    [Fact]
+    public void Linha_so_com_o_total_no_fim_do_modelo_mantem_o_valor()
+    {
+        const string delta = """
+            {"ops":[{"insert":"Pedido {pedido.numero}\n-----\n{total.geral}\n"}]}
+            """;
+        var dados = new ReceiptData { Pedido = new() { Numero = "1" }, Total = new() { Geral = "R$ 70,00" } };
+
+        var texto = TemplateComprovanteEngine.RenderPlainTextFromDeltaJson(delta, dados, ReceiptRenderOptions.For58());
+        Assert.Contains("R$ 70,00", texto);
+    }
+
     private static PedidoJsonDTO Pedido() => new()
     {
         numero_pedido = "77",

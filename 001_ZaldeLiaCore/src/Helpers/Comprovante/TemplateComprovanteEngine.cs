@@ -876,9 +876,9 @@ namespace ZaldeLia.Core.Helpers.Comprovante
             }
 
             // trim blank nas pontas
-            while (lines.Count > 0 && (lines[0].IsBlank || string.IsNullOrWhiteSpace(lines[0].LeftText)))
+            while (lines.Count > 0 && (lines[0].IsBlank || (!lines[0].IsSplit && string.IsNullOrWhiteSpace(lines[0].LeftText))))
                 lines.RemoveAt(0);
-            while (lines.Count > 0 && (lines[^1].IsBlank || string.IsNullOrWhiteSpace(lines[^1].LeftText)))
+            while (lines.Count > 0 && (lines[^1].IsBlank || (!lines[^1].IsSplit && string.IsNullOrWhiteSpace(lines[^1].LeftText))))
                 lines.RemoveAt(lines.Count - 1);
 
             // segurança extra: remove duplicações de espaço em branco próximas de separador
@@ -904,7 +904,7 @@ namespace ZaldeLia.Core.Helpers.Comprovante
                 var cur = lines[i];
                 var next = (i + 1 < lines.Count) ? lines[i + 1] : null;
 
-                var isBlank = cur.IsBlank || string.IsNullOrWhiteSpace(cur.LeftText);
+                var isBlank = cur.IsBlank || (!cur.IsSplit && string.IsNullOrWhiteSpace(cur.LeftText));
 
                 // Se tem um blank sozinho, e o próximo é separator => apaga o blank
                 // (isso evita linha em branco sobrando antes da moldura)
@@ -931,9 +931,9 @@ namespace ZaldeLia.Core.Helpers.Comprovante
             }
 
             // trim final de novo (agora com as linhas compactadas)
-            while (outList.Count > 0 && (outList[0].IsBlank || string.IsNullOrWhiteSpace(outList[0].LeftText)))
+            while (outList.Count > 0 && (outList[0].IsBlank || (!outList[0].IsSplit && string.IsNullOrWhiteSpace(outList[0].LeftText))))
                 outList.RemoveAt(0);
-            while (outList.Count > 0 && (outList[^1].IsBlank || string.IsNullOrWhiteSpace(outList[^1].LeftText)))
+            while (outList.Count > 0 && (outList[^1].IsBlank || (!outList[^1].IsSplit && string.IsNullOrWhiteSpace(outList[^1].LeftText))))
                 outList.RemoveAt(outList.Count - 1);
 
             return outList;
