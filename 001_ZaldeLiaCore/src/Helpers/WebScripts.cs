@@ -21,6 +21,7 @@ public static class WebScripts
             // click and Escape disabled, the confirm button is the only way to close the alert, so
             // the modal always reopens in a new instance.
             return $@"
+            {{
             const modalEl = document.getElementById('{objRequest.NomeModal}');
             const modalInstance = bootstrap.Modal.getInstance(modalEl);
             if (modalInstance) {{
@@ -39,7 +40,8 @@ public static class WebScripts
                     const modal = new bootstrap.Modal(modalEl);
                     modal.show();
                 }}
-            }});";
+            }});
+            }}";
         }
 
         return $@"
@@ -94,12 +96,14 @@ public static class WebScripts
         // The 'fade' class is added before the modal is created so opening it animates. The script
         // assumes the element exists.
         return @"
+                {
                 const modalEl = document.getElementById('" + nomeModal + @"');
                 if (!modalEl.classList.contains('fade')) {
                     modalEl.classList.add('fade');
                 }
                 const modal = new bootstrap.Modal(modalEl);
-                modal.show();";
+                modal.show();
+                }";
     }
 
     public static string FecharModal(string nomeModal)
@@ -107,10 +111,12 @@ public static class WebScripts
         // getInstance returns null for a modal never created through Bootstrap, so hide is skipped
         // in that case.
         return @"
+                {
                 const modalEl = document.getElementById('" + nomeModal + @"');
                 const modal = bootstrap.Modal.getInstance(modalEl);
                 if (modal) {
                     modal.hide();
+                }
                 }";
     }
 
@@ -133,6 +139,7 @@ public static class WebScripts
         // At 768px wide or narrower, the SKU is shown as plain text and no barcode is drawn.
         // Otherwise JsBarcode renders CODE128, which accepts any ASCII SKU.
         return $@"
+                {{
                 const isMobile = window.innerWidth <= 768;
                 if (isMobile) {{
                     document.getElementById('codigoDeBarras').style.display = 'none';
@@ -152,6 +159,7 @@ public static class WebScripts
                         textAlign: 'center',
                         textPosition: 'bottom'
                     }});
+                }}
                 }}";
     }
 
@@ -160,6 +168,7 @@ public static class WebScripts
         // Both elements are null-checked, so missing ids do nothing. The preview gets the
         // placeholder image back and is hidden again.
         return $@"
+                {{
                 const fileInput = document.getElementById('{idClientFoto}');
                 const previewImage = document.getElementById('{idIMG}');
                 if (fileInput) {{
@@ -168,6 +177,7 @@ public static class WebScripts
                 if (previewImage) {{
                     previewImage.src = 'theme/assets/img/semImagem.png';
                     previewImage.classList.add('d-none');
+                }}
                 }}";
     }
 
