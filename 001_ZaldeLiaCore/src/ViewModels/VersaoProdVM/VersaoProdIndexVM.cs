@@ -14,7 +14,7 @@ namespace ZaldeLia.Core.ViewModels.VersaoProdVM
             new List<SelectListItem>
             {
                 new("Todos", ""),
-                new("Estável", "estavel"),
+                new("Estável", "prod"),
                 new("Homologação", "hml"),
                 new("Dev", "dev"),
             };
