@@ -9,8 +9,8 @@ namespace ZaldeLia.Dados.Extensions
     {
         public static IServiceCollection AddDadosServices(this IServiceCollection services)
         {
-            // One context instance is built here and shared by every scope for the app's lifetime.
-            services.AddSingleton(new ZaldeLiaDbContext());
+            // A new context instance is built for each scope and disposed with it.
+            services.AddScoped(_ => new ZaldeLiaDbContext());
 
             services.AddScoped<EmpresaRepositorio>();
             
