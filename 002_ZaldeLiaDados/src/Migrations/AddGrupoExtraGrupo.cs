@@ -25,10 +25,6 @@ namespace ZaldeLia.Dados.Migrations
                 name: "ix_grupo_extra_idgrupo",
                 table: "grupo_extra");
 
-            migrationBuilder.DropColumn(
-                name: "idgrupo",
-                table: "grupo_extra");
-
             migrationBuilder.CreateTable(
                 name: "grupo_extra_grupo",
                 columns: table => new
@@ -89,6 +85,15 @@ namespace ZaldeLia.Dados.Migrations
                 table: "grupo_extra_grupo",
                 columns: new[] { "idgrupoextra", "idgrupo" },
                 unique: true);
+
+            // Existing assignments are carried over as link rows before the column is removed.
+            migrationBuilder.Sql(
+                "INSERT INTO grupo_extra_grupo (idgrupoextra, idgrupo, idempresa, controle_disponibilidade_produto, data_created, created_by) " +
+                "SELECT id, idgrupo, idempresa, FALSE, datacriacao, idusuariocriacao FROM grupo_extra;");
+
+            migrationBuilder.DropColumn(
+                name: "idgrupo",
+                table: "grupo_extra");
         }
 
         /// <inheritdoc />
