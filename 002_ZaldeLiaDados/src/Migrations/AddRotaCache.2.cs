@@ -8,8 +8,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace ZaldeLia.Dados.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(ZaldeLia.Dados.Context.ZaldeLiaDbContext))]
-    [Migration("20260213183335_AddRotaCache")]
     public partial class AddRotaCache : Migration
     {
     }
