@@ -9,8 +9,6 @@ using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 namespace ZaldeLia.Dados.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(ZaldeLiaDbContext))]
-    [Migration("20260208130109_AddTemplateLarguramm")]
     public partial class AddTemplateLarguramm : Migration
     {
         /// <inheritdoc />
