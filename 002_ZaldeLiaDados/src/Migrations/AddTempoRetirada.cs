@@ -10,8 +10,6 @@ using NpgsqlTypes;
 namespace ZaldeLia.Dados.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(ZaldeLiaDbContext))]
-    [Migration("20251112140458_AddTempoRetirada")]
     public partial class AddTempoRetirada : Migration
     {
         /// <inheritdoc />
