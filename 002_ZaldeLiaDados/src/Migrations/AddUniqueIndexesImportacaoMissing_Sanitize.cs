@@ -65,6 +65,15 @@ WITH ranked AS (
 DELETE FROM forma_pagamento f
 USING ranked r
 WHERE f.id = r.id AND r.rn > 1;
+
+WITH ranked AS (
+    SELECT id, ROW_NUMBER() OVER (PARTITION BY idempresa, idgrupo, iddivisao ORDER BY id DESC) rn
+      FROM grupo_divisao
+     WHERE idempresa IS NOT NULL AND idgrupo IS NOT NULL AND iddivisao IS NOT NULL
+)
+DELETE FROM grupo_divisao d
+USING ranked r
+WHERE d.id = r.id AND r.rn > 1;
 ", suppressTransaction: false);
 
             // ============================
