@@ -83,7 +83,9 @@ UPDATE produto_tamanho pt
 DELETE FROM produto_promocao pp
  USING tmp_map_produto m
  WHERE pp.idproduto = m.old_id
-   AND EXISTS (SELECT 1 FROM produto_promocao x WHERE x.idproduto = m.keep_id);
+   AND EXISTS (SELECT 1 FROM produto_promocao x WHERE x.idproduto = m.keep_id
+                  OR (x.idproduto IN (SELECT m2.old_id FROM tmp_map_produto m2 WHERE m2.keep_id = m.keep_id)
+                      AND x.idproduto > pp.idproduto));
 
 UPDATE produto_promocao pp
    SET idproduto = m.keep_id
@@ -163,7 +165,9 @@ DELETE FROM grupo_divisao gd
    AND EXISTS (
        SELECT 1 FROM grupo_divisao x
         WHERE x.idempresa = gd.idempresa
-          AND x.idgrupo   = m.keep_id
+          AND (x.idgrupo = m.keep_id
+               OR (x.idgrupo IN (SELECT m2.old_id FROM tmp_map_grupo m2 WHERE m2.keep_id = m.keep_id)
+                   AND x.id > gd.id))
           AND x.iddivisao = gd.iddivisao
    );
 
@@ -178,7 +182,9 @@ DELETE FROM grupo_tamanho gt
  WHERE gt.idgrupo = m.old_id
    AND EXISTS (
        SELECT 1 FROM grupo_tamanho x
-        WHERE x.idgrupo   = m.keep_id
+        WHERE (x.idgrupo = m.keep_id
+               OR (x.idgrupo IN (SELECT m2.old_id FROM tmp_map_grupo m2 WHERE m2.keep_id = m.keep_id)
+                   AND x.id > gt.id))
           AND x.idtamanho = gt.idtamanho
    );
 
@@ -227,7 +233,9 @@ WHERE g.id = d.id AND d.rn > 1;
 DELETE FROM grupo_promocao gp
  USING tmp_map_grupo m
  WHERE gp.idgrupo = m.old_id
-   AND EXISTS (SELECT 1 FROM grupo_promocao x WHERE x.idgrupo = m.keep_id);
+   AND EXISTS (SELECT 1 FROM grupo_promocao x WHERE x.idgrupo = m.keep_id
+                  OR (x.idgrupo IN (SELECT m2.old_id FROM tmp_map_grupo m2 WHERE m2.keep_id = m.keep_id)
+                      AND x.idgrupo > gp.idgrupo));
 
 UPDATE grupo_promocao gp
    SET idgrupo = m.keep_id
