@@ -38,14 +38,14 @@ namespace ZaldeLia.Dados.Migrations
                         principalTable: "ComandaItens",
                         principalColumn: "ComandaItemId",
                         onDelete: ReferentialAction.Cascade);
-                    // Deleting an extra from the product catalogue also deletes every tab line
-                    // that used it, and with it the value already recorded for that line.
+                    // An extra that any tab line uses cannot be deleted from the product
+                    // catalogue, so the value already recorded for that line is kept.
                     table.ForeignKey(
                         name: "FK_ComandaItensAdicionais_ProdutoAdicionais_ProdutoAdicionalId",
                         column: x => x.ProdutoAdicionalId,
                         principalTable: "ProdutoAdicionais",
                         principalColumn: "ProdutoAdicionalId",
-                        onDelete: ReferentialAction.Cascade);
+                        onDelete: ReferentialAction.Restrict);
                 });
 
             // PostgreSQL does not index referencing columns on its own. Without this index,
