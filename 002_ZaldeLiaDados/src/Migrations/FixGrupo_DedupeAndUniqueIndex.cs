@@ -96,6 +96,15 @@ DELETE FROM public.grupo_divisao gd
          AND x.iddivisao = gd.iddivisao
    );
 
+DELETE FROM public.grupo_divisao gd
+ USING tmp_map_grupo m, tmp_map_grupo m2, public.grupo_divisao x
+ WHERE gd.idgrupo = m.old_id
+   AND x.idgrupo = m2.old_id
+   AND m2.keep_id = m.keep_id
+   AND x.idempresa = gd.idempresa
+   AND x.iddivisao = gd.iddivisao
+   AND x.id > gd.id;
+
 UPDATE public.grupo_divisao gd
    SET idgrupo = m.keep_id
   FROM tmp_map_grupo m
@@ -110,6 +119,14 @@ DELETE FROM public.grupo_tamanho gt
        WHERE x.idgrupo   = m.keep_id
          AND x.idtamanho = gt.idtamanho
    );
+
+DELETE FROM public.grupo_tamanho gt
+ USING tmp_map_grupo m, tmp_map_grupo m2, public.grupo_tamanho x
+ WHERE gt.idgrupo = m.old_id
+   AND x.idgrupo = m2.old_id
+   AND m2.keep_id = m.keep_id
+   AND x.idtamanho = gt.idtamanho
+   AND x.id > gt.id;
 
 UPDATE public.grupo_tamanho gt
    SET idgrupo = m.keep_id
@@ -126,6 +143,14 @@ DELETE FROM public.grupo_extra_grupo ge
          AND x.idgrupo      = m.keep_id
    );
 
+DELETE FROM public.grupo_extra_grupo ge
+ USING tmp_map_grupo m, tmp_map_grupo m2, public.grupo_extra_grupo x
+ WHERE ge.idgrupo = m.old_id
+   AND x.idgrupo = m2.old_id
+   AND m2.keep_id = m.keep_id
+   AND x.idgrupoextra = ge.idgrupoextra
+   AND x.id > ge.id;
+
 UPDATE public.grupo_extra_grupo ge
    SET idgrupo = m.keep_id
   FROM tmp_map_grupo m
@@ -136,6 +161,13 @@ DELETE FROM public.grupo_promocao gp
  USING tmp_map_grupo m
  WHERE gp.idgrupo = m.old_id
    AND EXISTS (SELECT 1 FROM public.grupo_promocao x WHERE x.idgrupo = m.keep_id);
+
+DELETE FROM public.grupo_promocao gp
+ USING tmp_map_grupo m, tmp_map_grupo m2, public.grupo_promocao x
+ WHERE gp.idgrupo = m.old_id
+   AND x.idgrupo = m2.old_id
+   AND m2.keep_id = m.keep_id
+   AND x.idgrupo > gp.idgrupo;
 
 UPDATE public.grupo_promocao gp
    SET idgrupo = m.keep_id
@@ -380,15 +412,21 @@ BEGIN
   END IF;
   IF EXISTS (SELECT 1 FROM pg_constraint WHERE conrelid='public.produto'::regclass AND conname='uq_produto_empresa_codigo') THEN
     ALTER TABLE public.produto DROP CONSTRAINT uq_produto_empresa_codigo;
+    CREATE UNIQUE INDEX IF NOT EXISTS ux_produto_empresa_codigo
+        ON public.produto (idempresa, codigoterceiro);
   END IF;
   IF EXISTS (SELECT 1 FROM pg_constraint WHERE conrelid='public.extra'::regclass AND conname='uq_extra_empresa_codigo') THEN
     ALTER TABLE public.extra DROP CONSTRAINT uq_extra_empresa_codigo;
+    CREATE UNIQUE INDEX IF NOT EXISTS ux_extra_empresa_codigo
+        ON public.extra (idempresa, codigoterceiro);
   END IF;
   IF EXISTS (SELECT 1 FROM pg_constraint WHERE conrelid='public.forma_pagamento'::regclass AND conname='uq_formapag_empresa_codigo') THEN
     ALTER TABLE public.forma_pagamento DROP CONSTRAINT uq_formapag_empresa_codigo;
   END IF;
   IF EXISTS (SELECT 1 FROM pg_constraint WHERE conrelid='public.grupo_divisao'::regclass AND conname='uq_grupodivisao_emp_grupo_div') THEN
     ALTER TABLE public.grupo_divisao DROP CONSTRAINT uq_grupodivisao_emp_grupo_div;
+    CREATE UNIQUE INDEX IF NOT EXISTS ux_grupodivisao_empresa_grupo_divisao
+        ON public.grupo_divisao (idempresa, idgrupo, iddivisao);
   END IF;
 END $$;
 ");
