@@ -28,12 +28,12 @@ namespace ZaldeLia.Dados.Migrations
 
             migrationBuilder.Sql("DROP INDEX IF EXISTS public.ix_grupo_idempresa;", true);
 
-            // Keeps the newest row per company and code, with missing datacriacao ranked last and
+            // Keeps the newest active row per company and trimmed code, with missing datacriacao ranked last and
             // ties going to the lowest id. The other rows are soft-deleted so the unique index
             // below can build.
-            migrationBuilder.Sql("\n                WITH ranked AS (\n                  SELECT id,\n                         ROW_NUMBER() OVER(\n                           PARTITION BY idempresa, codigoterceiro\n                           ORDER BY datacriacao DESC NULLS LAST, id\n                         ) AS rn\n                  FROM produto\n                  WHERE codigoterceiro IS NOT NULL\n                ),\n                dups AS (\n                  SELECT id FROM ranked WHERE rn > 1\n                )\n                UPDATE produto SET excluido = TRUE\n                WHERE id IN (SELECT id FROM dups)\n                  AND excluido = FALSE;\n            ", true);
+            migrationBuilder.Sql("\n                WITH ranked AS (\n                  SELECT id,\n                         ROW_NUMBER() OVER(\n                           PARTITION BY idempresa, BTRIM(codigoterceiro)\n                           ORDER BY datacriacao DESC NULLS LAST, id\n                         ) AS rn\n                  FROM produto\n                  WHERE NULLIF(BTRIM(codigoterceiro), '') IS NOT NULL\n                    AND excluido = FALSE\n                ),\n                dups AS (\n                  SELECT id FROM ranked WHERE rn > 1\n                )\n                UPDATE produto SET excluido = TRUE\n                WHERE id IN (SELECT id FROM dups)\n                  AND excluido = FALSE;\n            ", true);
 
-            migrationBuilder.Sql("\n                WITH ranked AS (\n                  SELECT id,\n                         ROW_NUMBER() OVER(\n                           PARTITION BY idempresa, codigoterceiro\n                           ORDER BY datacriacao DESC NULLS LAST, id\n                         ) AS rn\n                  FROM grupo\n                  WHERE codigoterceiro IS NOT NULL\n                ),\n                dups AS (\n                  SELECT id FROM ranked WHERE rn > 1\n                )\n                UPDATE grupo SET excluido = TRUE\n                WHERE id IN (SELECT id FROM dups)\n                  AND excluido = FALSE;\n            ", true);
+            migrationBuilder.Sql("\n                WITH ranked AS (\n                  SELECT id,\n                         ROW_NUMBER() OVER(\n                           PARTITION BY idempresa, BTRIM(codigoterceiro)\n                           ORDER BY datacriacao DESC NULLS LAST, id\n                         ) AS rn\n                  FROM grupo\n                  WHERE NULLIF(BTRIM(codigoterceiro), '') IS NOT NULL\n                    AND excluido = FALSE\n                ),\n                dups AS (\n                  SELECT id FROM ranked WHERE rn > 1\n                )\n                UPDATE grupo SET excluido = TRUE\n                WHERE id IN (SELECT id FROM dups)\n                  AND excluido = FALSE;\n            ", true);
 
             // Blank or whitespace-only codes become NULL. PostgreSQL treats NULLs as distinct, so
             // these rows never conflict in the unique index.
@@ -47,7 +47,9 @@ namespace ZaldeLia.Dados.Migrations
 
             migrationBuilder.Sql("\n                CREATE UNIQUE INDEX CONCURRENTLY IF NOT EXISTS ux_grupo_empresa_codigo\n                ON grupo (idempresa, codigoterceiro)\n                WHERE excluido = FALSE;\n            ", true);
 
-            // Existing rows must already be unique on these three columns, or this build fails.
+            // Duplicate rows on these three columns are removed first, keeping the highest id, so
+            // this build does not fail.
+            migrationBuilder.Sql("\n                WITH ranked AS (\n                  SELECT id, ROW_NUMBER() OVER(PARTITION BY idempresa, idgrupo, iddivisao ORDER BY id DESC) AS rn\n                  FROM grupo_divisao\n                )\n                DELETE FROM grupo_divisao d\n                USING ranked r\n                WHERE d.id = r.id AND r.rn > 1;\n            ", true);
             migrationBuilder.Sql("\n                CREATE UNIQUE INDEX CONCURRENTLY IF NOT EXISTS ux_grupo_divisao_empresa\n                ON grupo_divisao (idempresa, idgrupo, iddivisao);\n            ", true);
         }
 
