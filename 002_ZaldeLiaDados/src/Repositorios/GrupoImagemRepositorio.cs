@@ -71,18 +71,21 @@ namespace ZaldeLia.Dados.Repositorios
 
         public async Task ExcluirGrupoImagemAsync(int idGrupo, string webRootPath)
         {
-            // Only one picture per call is handled; with no ordering, the database picks which one
-            // when a group has several.
-            var imagem = await _context.GrupoImagems
-                .FirstOrDefaultAsync(i => i.IdGrupo == idGrupo);
+            // Every picture of the group is handled in one call.
+            var imagens = await _context.GrupoImagems
+                .Where(i => i.IdGrupo == idGrupo)
+                .ToListAsync();
 
-            if (imagem != null)
+            if (imagens.Count > 0)
             {
-                // The file call runs before the row is removed, so if saving fails afterwards the
-                // row stays while the file may already be gone.
-                await FileHelper.SaveFileAsync(null!, webRootPath, "Grupos", null, imagem.CaminhoArquivo);
+                // The file calls run before the rows are removed, so if saving fails afterwards the
+                // rows stay while the files may already be gone.
+                foreach (var imagem in imagens)
+                {
+                    await FileHelper.SaveFileAsync(null!, webRootPath, "Grupos", null, imagem.CaminhoArquivo);
 
-                _context.GrupoImagems.Remove(imagem);
+                    _context.GrupoImagems.Remove(imagem);
+                }
                 await _context.SaveChangesAsync();
             }
         }
