@@ -97,6 +97,7 @@ namespace ZaldeLia.Dados.Repositorios
                     else if (atuaisMap.TryGetValue(item.Id, out var existente))
                     {
                         _context.Entry(existente).CurrentValues.SetValues(item);
+                        existente.IdGrupo = atual.Id;
                         _context.Entry(existente).State = EntityState.Modified;
                     }
                     else
