@@ -251,7 +251,7 @@ namespace ZaldeLia.Dados.Repositorios
                 COPY tmp_import_extra (idempresa, idgrupoextra, codigoterceiro, nome, descricao, valoradicional, ordem)
                 FROM STDIN (FORMAT BINARY)"))
                 {
-                    foreach (var e in itens)
+                    foreach (var e in itens.GroupBy(x => (x.CodigoTerceiro ?? "").ToUpperInvariant()).Select(g => g.First()))
                     {
                         await writer.StartRowAsync();
                         await writer.WriteAsync(idEmpresa, NpgsqlTypes.NpgsqlDbType.Integer);
@@ -325,7 +325,7 @@ namespace ZaldeLia.Dados.Repositorios
                 COPY tmp_import_formapag (idempresa, codigoterceiro, nome, descricao, ordem, permitetroco, disponivelonline, taxapercentual)
                 FROM STDIN (FORMAT BINARY)"))
                 {
-                    foreach (var f in formas)
+                    foreach (var f in formas.GroupBy(x => (x.CodigoTerceiro ?? x.Nome ?? "").ToUpperInvariant()).Select(g => g.First()))
                     {
                         await writer.StartRowAsync();
                         await writer.WriteAsync(idEmpresa, NpgsqlTypes.NpgsqlDbType.Integer);
@@ -451,7 +451,7 @@ namespace ZaldeLia.Dados.Repositorios
                 {
                     // Sizes with a blank code are skipped. The rest are upper-cased but not
                     // trimmed.
-                    foreach (var t in itens.Where(x => !string.IsNullOrWhiteSpace(x.CodigoTerceiro)))
+                    foreach (var t in itens.Where(x => !string.IsNullOrWhiteSpace(x.CodigoTerceiro)).GroupBy(x => x.CodigoTerceiro.ToUpperInvariant()).Select(g => g.First()))
                     {
                         await writer.StartRowAsync();
                         await writer.WriteAsync(idEmpresa, NpgsqlTypes.NpgsqlDbType.Integer);
@@ -522,7 +522,7 @@ namespace ZaldeLia.Dados.Repositorios
         COPY tmp_import_grupo_tamanho (idempresa, idgrupo, idtamanho, ativo)
         FROM STDIN (FORMAT BINARY)"))
                 {
-                    foreach (var r in itens)
+                    foreach (var r in itens.GroupBy(x => (x.IdGrupo, x.IdTamanho)).Select(g => g.First()))
                     {
                         await writer.StartRowAsync();
                         await writer.WriteAsync(idEmpresa, NpgsqlTypes.NpgsqlDbType.Integer);
@@ -586,7 +586,7 @@ namespace ZaldeLia.Dados.Repositorios
         COPY tmp_import_produto_tamanho (idempresa, idproduto, idtamanho, valor, ativo, ordem)
         FROM STDIN (FORMAT BINARY)"))
                 {
-                    foreach (var r in itens)
+                    foreach (var r in itens.GroupBy(x => (x.IdProduto, x.IdTamanho)).Select(g => g.First()))
                     {
                         await writer.StartRowAsync();
                         await writer.WriteAsync(idEmpresa, NpgsqlTypes.NpgsqlDbType.Integer);

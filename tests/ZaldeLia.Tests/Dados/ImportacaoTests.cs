@@ -19,7 +19,7 @@ public class ImportacaoTests
         await db.SaveChangesAsync();
         var imp = new PedidoRepositorioImportacao(db);
 
-        // Codes are trimmed and upper-cased; within a batch the first row of a code wins; blank codes are skipped.
+        // Codes are trimmed and upper-cased; within a batch the first row of a code (or of a size link) wins; blank codes are skipped.
         await imp.UpsertProdutosAsync(u.IdEmpresa, u.Id, new[]
         {
             new Produto { IdGrupo = grupo.Id, CodigoTerceiro = " p1 ", Nome = "Calabresa", ValorBase = 30m },
@@ -30,9 +30,9 @@ public class ImportacaoTests
         // A code already saved is updated through the ON CONFLICT on uq_produto_empresa_codigo.
         await imp.UpsertProdutosAsync(u.IdEmpresa, u.Id, new[] { new Produto { IdGrupo = grupo.Id, CodigoTerceiro = "p2", Nome = "Muçarela", ValorBase = 42m } });
         await imp.UpsertExtrasAsync(u.IdEmpresa, u.Id, new[] { new Extra { IdGrupoExtra = bordas.Id, CodigoTerceiro = "cat", Nome = "Catupiry", ValorAdicional = 8m } });
-        await imp.UpsertExtrasAsync(u.IdEmpresa, u.Id, new[] { new Extra { IdGrupoExtra = bordas.Id, CodigoTerceiro = "CAT", Nome = "Catupiry", ValorAdicional = 9m } });
-        await imp.UpsertFormasPagamentoAsync(u.IdEmpresa, u.Id, new[] { new FormaPagamento { CodigoTerceiro = "pix", Nome = "Pix" }, new FormaPagamento { CodigoTerceiro = null, Nome = "Dinheiro" } });
-        await imp.UpsertTamanhosAsync(u.IdEmpresa, u.Id, new[] { new Tamanho { CodigoTerceiro = "G", Nome = "Grande", Ativo = true }, new Tamanho { CodigoTerceiro = " ", Nome = "Sem código" } });
+        await imp.UpsertExtrasAsync(u.IdEmpresa, u.Id, new[] { new Extra { IdGrupoExtra = bordas.Id, CodigoTerceiro = "CAT", Nome = "Catupiry", ValorAdicional = 9m }, new Extra { IdGrupoExtra = bordas.Id, CodigoTerceiro = "cat", Nome = "Catupiry", ValorAdicional = 10m } });
+        await imp.UpsertFormasPagamentoAsync(u.IdEmpresa, u.Id, new[] { new FormaPagamento { CodigoTerceiro = "pix", Nome = "Pix" }, new FormaPagamento { CodigoTerceiro = "PIX", Nome = "Pix" }, new FormaPagamento { CodigoTerceiro = null, Nome = "Dinheiro" } });
+        await imp.UpsertTamanhosAsync(u.IdEmpresa, u.Id, new[] { new Tamanho { CodigoTerceiro = "G", Nome = "Grande", Ativo = true }, new Tamanho { CodigoTerceiro = "g", Nome = "Grande", Ativo = true }, new Tamanho { CodigoTerceiro = " ", Nome = "Sem código" } });
 
         var produtos = await imp.MapearProdutosPorCodigoAsync(u.IdEmpresa);
         Assert.Equal(new[] { ("P1", "Calabresa", 30m), ("P2", "Muçarela", 42m) }, produtos.OrderBy(p => p.Key).Select(p => (p.Key, p.Value.Nome, p.Value.ValorBase)));
@@ -43,9 +43,9 @@ public class ImportacaoTests
 
         var idGrupo = (await imp.MapearGruposPorCodigoAsync(u.IdEmpresa))["PZ"];
         await imp.UpsertGrupoTamanhosAsync(u.IdEmpresa, u.Id, new[] { new GrupoTamanho { IdGrupo = idGrupo, IdTamanho = idGrande, Ativo = true } });
-        await imp.UpsertGrupoTamanhosAsync(u.IdEmpresa, u.Id, new[] { new GrupoTamanho { IdGrupo = idGrupo, IdTamanho = idGrande, Ativo = false } });
+        await imp.UpsertGrupoTamanhosAsync(u.IdEmpresa, u.Id, new[] { new GrupoTamanho { IdGrupo = idGrupo, IdTamanho = idGrande, Ativo = false }, new GrupoTamanho { IdGrupo = idGrupo, IdTamanho = idGrande, Ativo = true } });
         await imp.UpsertProdutoTamanhosAsync(u.IdEmpresa, u.Id, new[] { new ProdutoTamanho { IdProduto = produtos["P1"].Id, IdTamanho = idGrande, Valor = 45m, Ativo = true } });
-        await imp.UpsertProdutoTamanhosAsync(u.IdEmpresa, u.Id, new[] { new ProdutoTamanho { IdProduto = produtos["P1"].Id, IdTamanho = idGrande, Valor = 47m, Ativo = true } });
+        await imp.UpsertProdutoTamanhosAsync(u.IdEmpresa, u.Id, new[] { new ProdutoTamanho { IdProduto = produtos["P1"].Id, IdTamanho = idGrande, Valor = 47m, Ativo = true }, new ProdutoTamanho { IdProduto = produtos["P1"].Id, IdTamanho = idGrande, Valor = 49m, Ativo = true } });
         var relacao = new GrupoDivisao { IdEmpresa = u.IdEmpresa, IdGrupo = idGrupo, IdDivisao = meia.Id, Ativo = true, IdUsuarioCriacao = u.Id };
         await imp.InserirGrupoDivisoesAsync(new[] { relacao, relacao });
 
