@@ -32,11 +32,13 @@ namespace ZaldeLia.Dados.Repositorios
             if (produto.Id == 0)
             {
                 _context.Produtos.Add(produto);
+                PreencherTamanhosNovos(produto);
                 await _context.SaveChangesAsync();
             }
             else
             {
                 _context.Produtos.Update(produto);
+                PreencherTamanhosNovos(produto);
                 await _context.SaveChangesAsync();
             }
 
@@ -81,6 +83,18 @@ namespace ZaldeLia.Dados.Repositorios
             // This save writes the changes to the tracked existing sizes and inserts the new ones.
             await _context.SaveChangesAsync(); // commit final
             return produto;
+        }
+
+        private void PreencherTamanhosNovos(Produto produto)
+        {
+            if (produto.ProdutoTamanhos == null) return;
+            foreach (var pt in produto.ProdutoTamanhos)
+            {
+                if (_context.Entry(pt).State != EntityState.Added) continue;
+                pt.DataCriacao = DateTime.Now;
+                pt.IdEmpresa = produto.IdEmpresa;
+                pt.IdUsuarioCriacao = produto.IdUsuarioCriacao;
+            }
         }
 
         //CONSULTA PRODUTO GET EDIT
