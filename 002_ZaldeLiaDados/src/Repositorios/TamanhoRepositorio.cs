@@ -203,6 +203,7 @@ namespace ZaldeLia.Dados.Repositorios
                     // time.
                     it.DataCriacao = it.DataCriacao == default ? agora : it.DataCriacao;
                     paraInserir.Add(it);
+                    dict[(it.IdProduto, it.IdTamanho)] = it;
                 }
             }
 
@@ -267,6 +268,7 @@ namespace ZaldeLia.Dados.Repositorios
                     it.DataCriacao = it.DataCriacao == default ? agora : it.DataCriacao;
                     it.Excluido = false;
                     paraInserir.Add(it);
+                    dict[chave] = it;
                 }
             }
 
@@ -305,6 +307,7 @@ namespace ZaldeLia.Dados.Repositorios
                 else
                 {
                     paraInserir.Add(it);
+                    dict[(it.IdGrupo, it.IdTamanho)] = it;
                 }
             }
 
