@@ -137,7 +137,16 @@ namespace ZaldeLia.Gerenciador
             _gerenciadorHeartbeatTimer.Tick += (_, _) => GravarHeartbeat();
             _gerenciadorHeartbeatTimer.Start();
             GravarHeartbeat();
-            bool autoLoginOk = await TentarAutoLoginAsync();
+            bool autoLoginOk;
+            try
+            {
+                autoLoginOk = await TentarAutoLoginAsync();
+            }
+            catch
+            {
+                // erro pós-login já registrado em TentarAutoLoginAsync
+                autoLoginOk = false;
+            }
 
             if (autoLoginOk)
             {
