@@ -319,15 +319,18 @@ namespace ZaldeLia.Gerenciador.Views
                 // Elevated via the runas verb; a refused UAC prompt throws and is reported by the
                 // catch below.
                 var psi = new ProcessStartInfo("sc.exe",
-                    $"create {ServiceName} binPath=\\\"{exePath}\\\" start=auto")
+                    $"create {ServiceName} binPath= \"\\\"{exePath}\\\"\" start= auto")
                 {
                     UseShellExecute = true,
                     Verb = "runas"
                 };
 
-                // Waits for sc.exe so the service exists before it is opened; the sc.exe exit code
-                // is not checked.
-                Process.Start(psi)?.WaitForExit();
+                // Waits for sc.exe so the service exists before it is opened; a failing exit code
+                // is reported by the catch below.
+                var p = Process.Start(psi);
+                p?.WaitForExit();
+                if (p?.ExitCode is int codigo && codigo != 0)
+                    throw new InvalidOperationException($"sc.exe retornou o código {codigo}.");
 
                 using var sc = new ServiceController(ServiceName);
                 sc.Start();
