@@ -282,7 +282,7 @@ public partial class TelaServico : UserControl
             // sc.exe needs administrator rights. The "runas" verb asks for elevation, and it only
             // works with UseShellExecute on.
             var psi = new ProcessStartInfo("sc.exe",
-                $"create {ServiceName} binPath=\\\"{exePath}\\\" start=auto")
+                $"create {ServiceName} binPath= \"\\\"{exePath}\\\"\" start= auto")
             {
                 UseShellExecute = true,
                 Verb = "runas"
@@ -292,6 +292,8 @@ public partial class TelaServico : UserControl
             // Waits for sc.exe to finish so the service exists before Start is called. If no
             // process is returned, nothing is awaited.
             p?.WaitForExit();
+            if (p?.ExitCode is int codigo && codigo != 0)
+                throw new InvalidOperationException($"sc.exe retornou o código {codigo}.");
 
             using var service = new ServiceController(ServiceName);
             service.Start();
