@@ -47,6 +47,13 @@ public sealed class ImagemProcessamentoService : IImagemProcessamentoService
     {
         if (imagem == null || !imagem.CanRead) throw new InvalidImageContentException();
         if (imagem.CanSeek) imagem.Position = 0;
+        else
+        {
+            var copia = new MemoryStream();
+            await imagem.CopyToAsync(copia, cancellationToken);
+            copia.Position = 0;
+            imagem = copia;
+        }
 
         MagickImageInfo info;
         try
@@ -76,7 +83,7 @@ public sealed class ImagemProcessamentoService : IImagemProcessamentoService
         ValidarDimensoesEntrada((int)info.Width, (int)info.Height);
 
         // Reading the header moved the stream forward, so it must be rewound before the full
-        // decode. A stream that cannot seek is not rewound.
+        // decode. A stream that cannot seek was copied into memory above, so it can be rewound.
         if (imagem.CanSeek) imagem.Position = 0;
 
         try

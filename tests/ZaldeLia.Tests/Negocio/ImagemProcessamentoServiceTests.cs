@@ -22,6 +22,23 @@ public class ImagemProcessamentoServiceTests
     }
 
     [Fact]
+    public async Task Aceita_png_vindo_de_stream_sem_seek()
+    {
+        using var png = new MagickImage(MagickColors.Transparent, 800, 600) { Format = MagickFormat.Png };
+        using var entrada = new SemSeek(png.ToByteArray());
+
+        var r = await _servico.ProcessarImagemQuadradaAsync(entrada, 300, 300, 85);
+
+        using var saida = new MagickImage(r.Conteudo);
+        Assert.Equal((MagickFormat.Jpeg, 300u, 300u), (saida.Format, saida.Width, saida.Height));
+    }
+
+    private sealed class SemSeek(byte[] dados) : MemoryStream(dados)
+    {
+        public override bool CanSeek => false;
+    }
+
+    [Fact]
     public async Task Recusa_arquivo_que_nao_e_imagem_e_formato_fora_da_lista()
     {
         using var texto = new MemoryStream("isto não é uma imagem"u8.ToArray());
