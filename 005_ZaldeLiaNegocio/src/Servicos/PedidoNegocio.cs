@@ -232,6 +232,12 @@ namespace ZaldeLia.Negocio.Servicos
                 _ctx.PedidoItemExtras.RemoveRange(item.Extras ?? new List<PedidoItemExtra>());
                 _ctx.PedidoItens.Remove(item);
 
+                var pedido = await _ctx.Pedidos
+                    .Include(p => p.Itens)
+                    .FirstOrDefaultAsync(p => p.IdEmpresa == usuario.IdEmpresa && p.Id == idPedido);
+                if (pedido != null)
+                    pedido.ValorTotal = pedido.Itens.Where(i => i.Id != item.Id).Sum(i => i.ValorTotal);
+
                 await _ctx.SaveChangesAsync();
                 return (true, "Item removido com sucesso!");
             }
