@@ -80,7 +80,7 @@ public sealed partial class PedidoPresencialNegocio : IPedidoPresencialNegocio
 
     private async Task<string> ResolverIconeUrlCardapioCaixaAsync(
         Produto produto,
-        string categoria,
+        CaixaProdutoCategoria categoria,
         CancellationToken ct)
     {
         // Products without an image skip the storage call and use the category's default icon.
