@@ -450,7 +450,7 @@ namespace ZaldeLia.Negocio.Servicos
                 }
             }
 
-            return (carrinho, pagamento, pedidoPost, frete, desconto, taxaFormaPagamento, total, (totalFinal, pagamentoValido, msg));
+            return (carrinho, pagamento, pedidoPost, subtotal, frete, desconto, totalFinal, (totalFinal, pagamentoValido, msg));
         }
     }
 }
