@@ -156,6 +156,10 @@ namespace ZaldeLia.Negocio.Servicos
                 if (!ehAdmin && usuarioDb.IdEmpresa != usuarioLogado.IdEmpresa)
                     return (false, "Sem permissão para alterar este usuário.");
 
+                // Empresa só altera Garçom/Operador/Entregador
+                if (!ehAdmin && usuarioDb.Tipo != TipoUsuario.Garcom && usuarioDb.Tipo != TipoUsuario.Operador && usuarioDb.Tipo != TipoUsuario.Entregador)
+                    return (false, "Sem permissão para alterar este usuário.");
+
                 // Campos base
                 usuarioDb.NomeUsuario = usuarioSalvar.NomeUsuario;
                 usuarioDb.Login = usuarioSalvar.Login;

@@ -57,5 +57,9 @@ public class UsuarioNegocioTests
         Assert.Equal(admin.IdEmpresa, caixa.IdEmpresa);
 
         Assert.False((await negocio.ExcluirUsuarioAsync(gerente, gerente.Id)).ok);
+
+        var tomada = new Usuario { Id = admin.Id, IdEmpresa = admin.IdEmpresa, NomeUsuario = "Chefe", Login = "chefe", Senha = "nova", Tipo = TipoUsuario.Garcom, Status = true };
+        Assert.Equal((false, "Sem permissão para alterar este usuário."), await negocio.SalvarOuAtualizarAsync(tomada, gerente));
+        Assert.NotNull(await negocio.ValidarLoginAsync(admin.Login, "s3nha"));
     }
 }
