@@ -126,8 +126,23 @@ public class VersaoProdNegocio : IVersaoProdNegocio
         var aPre = !string.IsNullOrEmpty(A.pre);
         var bPre = !string.IsNullOrEmpty(B.pre);
 
+        if (aPre && bPre) return ComparePre(A.pre!, B.pre!);
         if (aPre == bPre) return 0;
         return aPre ? -1 : 1;
+    }
+
+    private static int ComparePre(string a, string b)
+    {
+        var pa = a.TrimStart('-', '.').Split('.');
+        var pb = b.TrimStart('-', '.').Split('.');
+        for (int i = 0; i < Math.Min(pa.Length, pb.Length); i++)
+        {
+            var na = int.TryParse(pa[i], out var ia);
+            var nb = int.TryParse(pb[i], out var ib);
+            int c = na && nb ? ia.CompareTo(ib) : na ? -1 : nb ? 1 : string.CompareOrdinal(pa[i], pb[i]);
+            if (c != 0) return c;
+        }
+        return pa.Length.CompareTo(pb.Length);
     }
 
 }

@@ -33,5 +33,8 @@ public class VersaoProdNegocioTests
         Assert.True(negocio.IsNewer("2.0.0-beta.1", "2.0.0"));
         Assert.False(negocio.IsNewer("2.0.0", "2.0.0-beta.1"));
         Assert.False(negocio.IsNewer("1.2.3", "1.2.3"));
+        Assert.True(negocio.IsNewer("1.2.3-beta.1", "1.2.3-beta.2"));
+        Assert.True(negocio.IsNewer("1.2.3-beta.2", "1.2.3-beta.10"));
+        Assert.False(negocio.IsNewer("1.2.3-beta.2", "1.2.3-beta.1"));
     }
 }
