@@ -36,6 +36,7 @@ public class CatalogoTests
         var salvos = (await leitura.BuscarPorIdComTamanhosAsync(pizzas.Id))!.GrupoTamanhos;
         Assert.Equal(2, salvos.Count);
 
+        foreach (var gt in salvos) gt.IdGrupo = 0; // a form post may not send the size's group key
         await SalvarTamanhosAsync(salvos.Single(gt => gt.IdTamanho == media.Id));
         using (var outra = db.NovoContexto())
             Assert.Equal(new[] { media.Id }, (await new GrupoProdutoRepositorio(outra).BuscarPorIdComTamanhosAsync(pizzas.Id))!.GrupoTamanhos.Select(gt => gt.IdTamanho));
@@ -78,6 +79,12 @@ public class CatalogoTests
 
         await repo.ExcluirProdutoAsync(promo.Id, Path.GetTempPath());
         Assert.Equal(new[] { "P2" }, (await leitura.ExportarProdutosAsync(u.IdEmpresa)).Select(p => p.Codigo));
+
+        // A new product's new size takes the product's company and creating user.
+        var nova = await repo.SalvarProdutoAsync(new Produto { IdEmpresa = u.IdEmpresa, IdGrupo = grupo.Id, CodigoTerceiro = "P3", Nome = "Nova", Status = true, ValorBase = 20m,
+            DataCriacao = DateTime.UtcNow, IdUsuarioCriacao = u.Id, ProdutoTamanhos = new List<ProdutoTamanho> { new() { IdTamanho = media.Id, Valor = 25m } } });
+        var tamanhoNovo = Assert.Single((await new ProdutoRepositorio(db.NovoContexto()).BuscarPorIdAsync(nova.Id, u.IdEmpresa))!.ProdutoTamanhos!);
+        Assert.Equal((u.IdEmpresa, u.Id, 25m), (tamanhoNovo.IdEmpresa, tamanhoNovo.IdUsuarioCriacao, tamanhoNovo.Valor));
     }
 
     [Fact]
@@ -144,10 +151,13 @@ public class CatalogoTests
         File.WriteAllText(Path.Combine(raiz, "pizzas.jpg"), "x");
         var gImagens = new GrupoImagemRepositorio(db);
         await gImagens.SalvarAsync(new GrupoImagem { IdEmpresa = u.IdEmpresa, IdGrupo = grupo.Id, NomeArquivo = "pizzas.jpg", CaminhoArquivo = "/pizzas.jpg", Ordem = 1, DataCriacao = DateTime.UtcNow, IdUsuarioCriacao = u.Id });
+        File.WriteAllText(Path.Combine(raiz, "bordas.jpg"), "x");
+        await gImagens.SalvarAsync(new GrupoImagem { IdEmpresa = u.IdEmpresa, IdGrupo = grupo.Id, NomeArquivo = "bordas.jpg", CaminhoArquivo = "/bordas.jpg", Ordem = 2, DataCriacao = DateTime.UtcNow, IdUsuarioCriacao = u.Id });
 
         await gImagens.ExcluirGrupoImagemAsync(grupo.Id, raiz);
 
         Assert.False(File.Exists(Path.Combine(raiz, "pizzas.jpg")));
+        Assert.False(File.Exists(Path.Combine(raiz, "bordas.jpg")));
         Assert.Empty(await gImagens.ListarPorGrupoAsync(grupo.Id));
         Directory.Delete(raiz, true);
     }
@@ -178,6 +188,12 @@ public class CatalogoTests
         Assert.Equal(new[] { "G" }, (await repo.ListarTamanhosAsync(u.IdEmpresa)).Select(t => t.Codigo));
         await repo.UpsertTamanhosAsync(new[] { new Tamanho { IdEmpresa = u.IdEmpresa, CodigoTerceiro = " b ", Nome = "Broto", Ativo = true, Ordem = 1, IdUsuarioCriacao = u.Id } });
         Assert.Equal(new[] { "B", "G" }, (await repo.ListarTamanhosAsync(u.IdEmpresa)).Select(t => t.Codigo));
+        await repo.UpsertTamanhosAsync(new[] { NovoTamanho(u, "m", "Média", 3), NovoTamanho(u, " M ", "Média", 3) });
+        Assert.Equal(new[] { "B", "G", "m" }, (await repo.ListarTamanhosAsync(u.IdEmpresa)).Select(t => t.Codigo));
+        var calabresa = await Semente.ProdutoAsync(db, u, grupo, "P1", "Calabresa", 30m);
+        ProdutoTamanho Preco(decimal valor) => new() { IdEmpresa = u.IdEmpresa, IdProduto = calabresa.Id, IdTamanho = grande.Id, Valor = valor, IdUsuarioCriacao = u.Id };
+        await repo.UpsertProdutoTamanhosAsync(new[] { Preco(40m), Preco(42m) });
+        Assert.Equal(42m, (await db.NovoContexto().ProdutoTamanhos.SingleAsync()).Valor);
 
         var vinculos = new GrupoDivisaoRepositorio(db);
         vinculos.Adicionar(new GrupoDivisao { IdEmpresa = u.IdEmpresa, IdGrupo = grupo.Id, IdDivisao = meia.Id, Ativo = true, IdUsuarioCriacao = u.Id });
