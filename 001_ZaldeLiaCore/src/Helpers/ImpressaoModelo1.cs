@@ -167,16 +167,16 @@ namespace ZaldeLia.Core.Helpers
 
                     try
                     {
-                        float yu = pa.Top;
+                        float yHi = pa.Top;
 
                         // Foto no topo (alinhada à esquerda da área útil)
                         try
                         {
-                            yu = DesenharLogoAreaUtilHI(e.Graphics,
+                            yHi = DesenharLogoAreaUtilHI(e.Graphics,
                                                         areaWidthHI: paperWidthHI - (printableLeftHI + printableRightHI) / 2 + ((printableLeftHI + printableRightHI) / 2),
                                                         margemEsqHI: printableLeftHI,
                                                         margemDirHI: paperWidthHI - usableRightHI,
-                                                        yHI: yu,
+                                                        yHI: yHi,
                                                         alinharEsquerda: true);
                         }
                         catch
@@ -185,7 +185,7 @@ namespace ZaldeLia.Core.Helpers
                         }
 
                         // Y inicial na origem efetiva (px)
-                        float y = HiToPxY(e.Graphics, yu);
+                        float y = HiToPxY(e.Graphics, yHi);
 
                         // QUEBRA MANUAL DE LINHA
                         string[] linhasParaImprimir = MontarComprovanteModelo1(
@@ -963,10 +963,10 @@ namespace ZaldeLia.Core.Helpers
         //* Normaliza o nome do grupo do item; grupos de pizza viram "PIZZAS"
         private static string NormalizarGrupo(string nomeGrupo)
         {
-            var gnome = (nomeGrupo ?? "").Trim();
-            if (gnome.Length == 0) return "Produto";
-            if (gnome.IndexOf("pizza", StringComparison.OrdinalIgnoreCase) >= 0) return "PIZZAS";
-            return gnome;
+            var nome = (nomeGrupo ?? "").Trim();
+            if (nome.Length == 0) return "Produto";
+            if (nome.IndexOf("pizza", StringComparison.OrdinalIgnoreCase) >= 0) return "PIZZAS";
+            return nome;
         }
 
         //* Criação dos Starbox uma caixa de asteriscos simples que envolve o texto

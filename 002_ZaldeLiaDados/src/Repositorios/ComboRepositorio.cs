@@ -436,7 +436,7 @@ namespace ZaldeLia.Dados.Repositorios
 
                     var tipoPreco = itemGrupo?.TipoPrecoGrupo;
                     var precoFixo = itemGrupo?.PrecoFixoGrupo;
-                    var gratisNo = tipoPreco == TipoPrecoCombo.Gratuito;
+                    var gratisNoCombo = tipoPreco == TipoPrecoCombo.Gratuito;
 
                     IQueryable<Produto> queryProdutos = _context.Produtos
                         .AsNoTracking()
@@ -485,12 +485,12 @@ namespace ZaldeLia.Dados.Repositorios
                             produto, null, basePrice, agoraLocal, ct);
 
                         var rawP = ptRes.PrecoFinal;
-                        var finalP = gratisNo ? 0m : rawP;
+                        var finalP = gratisNoCombo ? 0m : rawP;
 
                         pcList.Add(new ProdutoCardapioViewModel
                         {
                             Id = produto.Id, Nome = produto.Nome, Descricao = produto.Descricao,
-                            PrecoNormal = rawP, Preco = finalP, GratisNoCombo = gratisNo,
+                            PrecoNormal = rawP, Preco = finalP, GratisNoCombo = gratisNoCombo,
                             PrecoOriginal = ptRes.HasPromocao ? basePrice : rawP,
                             PercentualDesconto = ptRes.PercentualDesconto,
                             HasPromocao = ptRes.HasPromocao,

@@ -386,8 +386,8 @@ namespace ZaldeLia.Gerenciador.Views
                 // Valores positivos são limitados a 40–90.
                 int larguraReal = 0;
                 var txtWReal = (txtLarguraRealMm.Text ?? "").Trim();
-                if (!string.IsNullOrWhiteSpace(txtWReal) && int.TryParse(txtWReal, out int wp))
-                    larguraReal = wp <= 0 ? 0 : Math.Clamp(wp, 40, 90);
+                if (!string.IsNullOrWhiteSpace(txtWReal) && int.TryParse(txtWReal, out int larguraDigitada))
+                    larguraReal = larguraDigitada <= 0 ? 0 : Math.Clamp(larguraDigitada, 40, 90);
 
                 rootNode["LarguraRealMm"] = larguraReal;
 
@@ -452,12 +452,12 @@ namespace ZaldeLia.Gerenciador.Views
 
                 // 0 = usa larguraBobinaMm; valores positivos são limitados a 40–90
                 int larguraReal = 0;
-                if (int.TryParse((txtLarguraRealMm.Text ?? "").Trim(), out var wp))
-                    larguraReal = wp <= 0 ? 0 : Math.Clamp(wp, 40, 90);
+                if (int.TryParse((txtLarguraRealMm.Text ?? "").Trim(), out var larguraDigitada))
+                    larguraReal = larguraDigitada <= 0 ? 0 : Math.Clamp(larguraDigitada, 40, 90);
 
                 int renderDpi = 300;
-                if (int.TryParse((txtPdfRenderDpi.Text ?? "").Trim(), out var tedpi))
-                    renderDpi = Math.Clamp(tedpi, 72, 600);
+                if (int.TryParse((txtPdfRenderDpi.Text ?? "").Trim(), out var dpiDigitado))
+                    renderDpi = Math.Clamp(dpiDigitado, 72, 600);
 
                 int mEsq = 0, mDir = 0, mTop = 0, mBai = 0;
                 // TryParse sets the out value to 0 on failure, so non-numeric margins become 0

@@ -99,34 +99,34 @@ public class VersaoProdNegocio : IVersaoProdNegocio
     }
 
     // Suporta: 1.0.0, 1.2.3-alpha, 1.2.3-beta.2 etc (SemVer-like)
-    private static (int M, int m, int p, string? pre) Parse(string v)
+    private static (int Major, int Minor, int Patch, string? Pre) Parse(string v)
     {
         if (string.IsNullOrWhiteSpace(v)) return (0, 0, 0, null);
         var s = v.Trim();
 
         // separa principal + pré-release (-alpha.1 etc)
-        var m = Regex.Match(s, @"^(?<M>\d+)\.(?<m>\d+)\.(?<p>\d+)(?<s>[-\.].+)?$");
-        if (!m.Success) return (0, 0, 0, null);
+        var match = Regex.Match(s, @"^(?<M>\d+)\.(?<m>\d+)\.(?<p>\d+)(?<s>[-\.].+)?$");
+        if (!match.Success) return (0, 0, 0, null);
 
-        int.TryParse(m.Groups["M"]?.Value, out var M);
-        int.TryParse(m.Groups["m"]?.Value, out var mi);
-        int.TryParse(m.Groups["p"]?.Value, out var p);
-        var pre = m.Groups["s"]?.Value;
+        int.TryParse(match.Groups["M"]?.Value, out var major);
+        int.TryParse(match.Groups["m"]?.Value, out var minor);
+        int.TryParse(match.Groups["p"]?.Value, out var patch);
+        var pre = match.Groups["s"]?.Value;
 
-        return (M, mi, p, pre);
+        return (major, minor, patch, pre);
     }
 
-    private static int Compare((int M, int m, int p, string? pre) A, (int M, int m, int p, string? pre) B)
+    private static int Compare((int Major, int Minor, int Patch, string? Pre) A, (int Major, int Minor, int Patch, string? Pre) B)
     {
-        if (A.M != B.M) return A.M.CompareTo(B.M);
-        if (A.m != B.m) return A.m.CompareTo(B.m);
-        if (A.p != B.p) return A.p.CompareTo(B.p);
+        if (A.Major != B.Major) return A.Major.CompareTo(B.Major);
+        if (A.Minor != B.Minor) return A.Minor.CompareTo(B.Minor);
+        if (A.Patch != B.Patch) return A.Patch.CompareTo(B.Patch);
 
         // versão sem pre-release é maior que com pre-release
-        var aPre = !string.IsNullOrEmpty(A.pre);
-        var bPre = !string.IsNullOrEmpty(B.pre);
+        var aPre = !string.IsNullOrEmpty(A.Pre);
+        var bPre = !string.IsNullOrEmpty(B.Pre);
 
-        if (aPre && bPre) return ComparePre(A.pre!, B.pre!);
+        if (aPre && bPre) return ComparePre(A.Pre!, B.Pre!);
         if (aPre == bPre) return 0;
         return aPre ? -1 : 1;
     }

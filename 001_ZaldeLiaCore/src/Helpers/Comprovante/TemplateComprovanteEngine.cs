@@ -132,21 +132,18 @@ namespace ZaldeLia.Core.Helpers.Comprovante
                     var rowStyle = new Style
                     {
                         align = curAlign,
-                        bold = usable.Any(sb => (sb.style.bold ?? "0") == "1") ? "1" : "0",
-                        italic = usable.Any(st => (st.style.italic ?? "0") == "1") ? "1" : "0",
-                        underline = usable.Any(uf => (uf.style.underline ?? "0") == "1") ? "1" : "0",
-                        size = usable.Select(vm => vm.style.size).OrderByDescending(xm => ParseSizePxInvariant(xm)).FirstOrDefault() ?? $"{basePx}px",
-                        font = usable.Select(xn => xn.style.font).FirstOrDefault(xp => !string.IsNullOrWhiteSpace(xp)) ?? ""
+                        bold = usable.Any(s => (s.style.bold ?? "0") == "1") ? "1" : "0",
+                        italic = usable.Any(s => (s.style.italic ?? "0") == "1") ? "1" : "0",
+                        underline = usable.Any(s => (s.style.underline ?? "0") == "1") ? "1" : "0",
+                        size = usable.Select(s => s.style.size).OrderByDescending(ParseSizePxInvariant).FirstOrDefault() ?? $"{basePx}px",
+                        font = usable.Select(s => s.style.font).FirstOrDefault(f => !string.IsNullOrWhiteSpace(f)) ?? ""
                     };
 
                     var sb = new StringBuilder();
-                    foreach (var xo in usable)
+                    foreach (var seg in usable)
                     {
-                        var st = xo.style;
-                        var ln = xo.text;
-
-                        sb.Append(MakeInlineOpen(st));
-                        sb.Append(ln);
+                        sb.Append(MakeInlineOpen(seg.style));
+                        sb.Append(seg.text);
                         sb.Append(INLINE_CLOSE);
                     }
 

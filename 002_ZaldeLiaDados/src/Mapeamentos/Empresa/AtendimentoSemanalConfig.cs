@@ -15,7 +15,7 @@ namespace ZaldeLia.Dados.Mapeamentos.Empresa
             // One-to-one: the foreign key on IdEmpresa is unique, so a company has at most one
             // weekly schedule, deleted with it.
             e.HasOne(a => a.Empresa)
-                .WithOne(econtr => econtr.AtendimentoSemanal)
+                .WithOne(empresa => empresa.AtendimentoSemanal)
                 .HasForeignKey<AtendimentoSemanal>(a => a.IdEmpresa)
                 .OnDelete(DeleteBehavior.Cascade);
         }
