@@ -3,6 +3,7 @@ using ZaldeLia.Core.Helpers;
 using ZaldeLia.Dados.Context;
 using ZaldeLia.Dados.Interfaces;
 using ZaldeLia.Entidades.Empresa;
+using ZaldeLia.Entidades.Pedido;
 using ZaldeLia.Entidades.Produto;
 using Microsoft.EntityFrameworkCore;
 using Npgsql.EntityFrameworkCore.PostgreSQL.Update.Internal;
@@ -250,7 +251,7 @@ namespace ZaldeLia.Dados.Repositorios
         public async Task<int> SomarQuantidadeVendidaDiaAsync(int idProduto, int idEmpresa, DateTime data)
         {
             return await _context.Pedidos
-                .Where(p => p.IdEmpresa == idEmpresa && p.DataPedido.Date == data.Date && p.StatusZaldeliaAutomation != 2)
+                .Where(p => p.IdEmpresa == idEmpresa && p.DataPedido.Date == data.Date && p.StatusZaldeliaAutomation != PedidoStatusHelper.StatusCancelado)
                 .SelectMany(p => p.Itens)
                 .Where(item => item.Sabores.Any(s => s.IdProduto == idProduto))
                 .SumAsync(item => item.Quantidade);
@@ -259,7 +260,7 @@ namespace ZaldeLia.Dados.Repositorios
         public async Task<int> SomarQuantidadeVendidaTotalAsync(int idProduto, int idEmpresa)
         {
             return await _context.Pedidos
-                .Where(p => p.IdEmpresa == idEmpresa  && p.StatusZaldeliaAutomation != 2)
+                .Where(p => p.IdEmpresa == idEmpresa  && p.StatusZaldeliaAutomation != PedidoStatusHelper.StatusCancelado)
                 .SelectMany(p => p.Itens)
                 .Where(item => item.Sabores.Any(s => s.IdProduto == idProduto))
                 .SumAsync(item => item.Quantidade);

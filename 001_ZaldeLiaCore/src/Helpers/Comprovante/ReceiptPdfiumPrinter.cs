@@ -30,7 +30,7 @@ namespace ZaldeLia.Core.Helpers.Comprovante
             int margemDireitaMm = 0,
             int margemTopoMm = 0,
             int margemBaixoMm = 0,
-            int renderDpi = 300,
+            int renderDpi = DefaultDpi,
             Action<string>? debugLog = null)
         {
             if (!File.Exists(pdfPath))
@@ -142,7 +142,7 @@ namespace ZaldeLia.Core.Helpers.Comprovante
         /// Variant that keeps the driver's default paper, margins and origin and stretches each
         /// page to PageBounds, which may distort proportions.
         /// </summary>
-        public static void PrintPdfLivre(string pdfPath, string printerName, string documentName, int renderDpi = 300, Action<string>? debugLog = null)
+        public static void PrintPdfLivre(string pdfPath, string printerName, string documentName, int renderDpi = DefaultDpi, Action<string>? debugLog = null)
         {
             if (!File.Exists(pdfPath))
                 throw new FileNotFoundException("PDF não encontrado.", pdfPath);
