@@ -1,8 +1,0 @@
-using Microsoft.EntityFrameworkCore.Migrations;
-
-namespace ZaldeLia.Dados.Migrations
-{
-    public partial class FixUsuarioIdentity : Migration
-    {
-    }
-}
