@@ -5,6 +5,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 namespace ZaldeLia.Dados.Migrations
 {
+    /// <inheritdoc />
     [DbContext(typeof(ZaldeLiaDbContext))]
     [Migration("20260419123108_AddEmpresaPermisoesQtd")]
     public partial class AddEmpresaPermisoesQtd : Migration

@@ -1,3 +1,5 @@
+#pragma warning disable CA1814 // Prefer jagged arrays over multidimensional
+
 #nullable disable
 
 using ZaldeLia.Dados.Context;

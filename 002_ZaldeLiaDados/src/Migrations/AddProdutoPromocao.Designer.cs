@@ -1,3 +1,4 @@
+#pragma warning disable CS8981
 using System;
 using ZaldeLia.Dados.Context;
 using Microsoft.EntityFrameworkCore;

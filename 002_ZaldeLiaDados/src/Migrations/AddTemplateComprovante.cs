@@ -6,6 +6,8 @@ using ZaldeLia.Dados.Context;
 
 #nullable disable
 
+#pragma warning disable CA1814 
+
 namespace ZaldeLia.Dados.Migrations
 {
     [DbContext(typeof(ZaldeLiaDbContext))]

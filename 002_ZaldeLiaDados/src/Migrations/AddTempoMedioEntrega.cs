@@ -3,6 +3,8 @@ using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Metadata;
 using Microsoft.EntityFrameworkCore.Migrations;
 
+#nullable disable
+
 namespace ZaldeLia.Dados.Migrations
 {
     /// <summary>Adiciona tempomedioentregaminutos à tabela empresa_contratante.</summary>

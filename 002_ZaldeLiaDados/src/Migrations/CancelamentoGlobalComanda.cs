@@ -8,6 +8,7 @@ using ZaldeLia.Dados.Context;
 
 namespace ZaldeLia.Dados.Migrations
 {
+    /// <inheritdoc />
     [DbContext(typeof(ZaldeLiaDbContext))]
     [Migration("20260812183031_CancelamentoGlobalComanda")]
     public partial class CancelamentoGlobalComanda : Migration
