@@ -1,3 +1,5 @@
+using ZaldeLia.Dados.Context;
+using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 
 #nullable disable
@@ -5,24 +7,32 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace ZaldeLia.Dados.Migrations
 {
     /// <inheritdoc />
+    [DbContext(typeof(ZaldeLiaDbContext))]
+    [Migration("20251203003932_AddCombo")]
     public partial class AddCombo : Migration
     {
         /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+            // Nullable so existing product rows need no default value; they get null until a
+            // preparation time in minutes is set.
+            migrationBuilder.AddColumn<int>(
+                name: "TempoPreparoMin",
+                schema: "Cardapio",
+                table: "tabx_produto",
+                type: "integer",
+                nullable: true);
+        }
+
+        /// <inheritdoc />
         protected override void Down(MigrationBuilder migrationBuilder)
         {
-            // Drops run child-first, so no table is removed while another one still depends on it
-            // through a foreign key.
-            migrationBuilder.DropTable(
-                name: "combo_item_grupo_produto");
-
-            migrationBuilder.DropTable(
-                name: "combo_item_grupo");
-
-            migrationBuilder.DropTable(
-                name: "combo_item");
-
-            migrationBuilder.DropTable(
-                name: "combo");
+            // Rolling back discards every stored preparation time; reapplying Up brings the column
+            // back empty.
+            migrationBuilder.DropColumn(
+                name: "TempoPreparoMin",
+                schema: "Cardapio",
+                table: "tabx_produto");
         }
     }
 }
